@@ -192,6 +192,7 @@ namespace RalriTec.Forms
             this.aboutUserControl.Name = "aboutUserControl";
             this.aboutUserControl.Size = new System.Drawing.Size(446, 503);
             this.aboutUserControl.TabIndex = 0;
+            this.aboutUserControl.ShowDeviceOptions += new System.EventHandler(this.aboutUserControl_ShowDeviceOptions);
             // 
             // RalriTecFormMainOld
             // 

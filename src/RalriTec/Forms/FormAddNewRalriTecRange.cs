@@ -352,8 +352,8 @@ namespace RalriTec.Forms
             this.HelpMessage = "Enter the IP Address, control port and stream port of the TELVOTEC Audio Streamer you would like to add.";
             this.HelpMessage += " The default control port is " + 12302.ToString() +
                 " and the default stream port is " + 4040.ToString();
-            this.textBoxNumericInputControlPort.Value = DataManager.Instance.SettingDefaultControlPort;
-            this.textBoxNumericInputStreamPort.Value = DataManager.Instance.SettingDefaultStreamPort;
+            this.textBoxNumericInputControlPort.Value = AudioStreamerLibrary.DataManager.Instance.SettingDefaultControlPort;
+            this.textBoxNumericInputStreamPort.Value = AudioStreamerLibrary.DataManager.Instance.SettingDefaultStreamPort;
 
             // Set the Ok button to enabled.
             this.buttonOk.Enabled = true;

@@ -564,7 +564,7 @@ namespace RalriTec.Forms
             if (string.IsNullOrEmpty(Path.GetFileName(this.userControlNormalizer.OutputFilePathFull)))
                 return;
 
-            StringCollection settingAudioFiles = DataManager.Instance.SettingAudioFiles;
+            StringCollection settingAudioFiles = AudioStreamerLibrary.DataManager.Instance.SettingAudioFiles;
 
             if (settingAudioFiles == null)
                 settingAudioFiles = new StringCollection();

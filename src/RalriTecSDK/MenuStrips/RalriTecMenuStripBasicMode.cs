@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using TelvotecControls.UserControls;
-using RalriTec.Dialogs;
 using TelvotecControls.Dialogs;
 using System.Diagnostics;
 

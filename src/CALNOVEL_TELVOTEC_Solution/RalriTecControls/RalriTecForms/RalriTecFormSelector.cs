@@ -82,7 +82,7 @@ namespace RalriTec.Forms
         private CommonLibrary.Utilities.IInputEventManager inputEventManager = null;
         private CommonLibrary.Utilities.IDeviceEventLogger deviceEventLogger = null;
         private CommonLibrary.Devices.IDeviceManager deviceManager = null;
-        private RalriTecFormMain ralriTecFormMain = null;
+        private RalriTecFormMainOld ralriTecFormMain = null;
         private RalriTecFormBasicMode ralriTecFormBasicMode = null;
         private FormClosedEventHandler eventHandlerRalriTecFormClosed;
         private SessionSwitchEventHandler eventHandlerSessionSwitch;
@@ -869,7 +869,7 @@ namespace RalriTec.Forms
                                    methodName );
 
             this.basicMode = false;
-            this.ralriTecFormMain = new RalriTecFormMain();
+            this.ralriTecFormMain = new RalriTecFormMainOld();
             this.ralriTecFormMain.ChildForm = true;
             this.ralriTecFormMain.SwitchModeVisible = true;
             this.ralriTecFormMain.FormClosed += this.eventHandlerRalriTecFormClosed;

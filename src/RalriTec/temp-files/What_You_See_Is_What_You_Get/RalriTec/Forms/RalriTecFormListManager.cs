@@ -382,26 +382,26 @@ namespace RalriTec.Forms
 
                 ITelvotecBase device;
 
-                if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_MINISOUNDDEVICE)
+                if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_360X)
                 {
                     // Create the device.
-                    device = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_MINISOUNDDEVICE);
+                    device = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_360X);
 
                     // Initialize.
                     device.RemoteIpAddress = ip;
                 }
-                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_MINISOUNDDEVICE_GEN2) 
+                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_420X) 
                 {
                     // Create the device.
-                    device = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_MINISOUNDDEVICE_GEN2);
+                    device = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_420X);
 
                     // Initialize.
                     device.RemoteIpAddress = ip;
                 }
-                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_REMOTE_AUDIO_RECEIVER)
+                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_500X)
                 {
                     // Create the device.
-                    TelvotecMnsDevice mnsDevice = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_REMOTE_AUDIO_RECEIVER);
+                    TelvotecMnsDevice mnsDevice = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_500X);
 
                     // Initialize.
                     ((TelvotecNetworkDevice)mnsDevice).RemoteIpAddress = ip;
@@ -428,27 +428,27 @@ namespace RalriTec.Forms
 
                     device = mnsDevice;
                 }
-                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_MINISOUNDDEVICE_9RELAY)
+                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_1000X)
                 {
                     // Create the device.
-                    device = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_MINISOUNDDEVICE_9RELAY);
+                    device = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_1000X);
 
                     // Initialize.
                     device.RemoteIpAddress = ip;
                 }
-                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_IO_DEVICE)
+                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_IO)
                 {
                     // Create the device.
                     device = new TelvotecIoDevice();                    
 
                     // Update the IO device type.
-                    if (ioDeviceType == DeviceTypes.TELVOTEC_IO_MINIVOLTMETER)
+                    if (ioDeviceType == DeviceTypes.Barionet)
                     {
-                        device.AddDevice(DeviceTypes.TELVOTEC_IO_MINIVOLTMETER);
+                        device.AddDevice(DeviceTypes.Barionet);
                     }
-                    else if (ioDeviceType == DeviceTypes.TELVOTEC_IO_MINIVOLTMETER_ENHANCED)
+                    else if (ioDeviceType == DeviceTypes.WebRelay)
                     {
-                        device.AddDevice(DeviceTypes.TELVOTEC_IO_MINIVOLTMETER_ENHANCED);
+                        device.AddDevice(DeviceTypes.WebRelay);
                     }
                     else
                     {
@@ -459,7 +459,7 @@ namespace RalriTec.Forms
                     // Initialize.
                     device.RemoteIpAddress = ip;
                 }
-                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_9R2_DEVICE)
+                else if (TelvotecDeviceType == TelvotecDeviceTypes.TELVOTEC_RX)
                 {
                     //Create the device.
                     device = new TelvotecMnsDeviceGen2();
@@ -488,7 +488,7 @@ namespace RalriTec.Forms
             fileDialogOpen.Filter = "TELVOTEC (*.telvotec)|*.telvotec|Text files (*.txt)|*.txt|All files (*.*)|*.*";
 
             // Check the setting value.
-            string initialDirectory = DataManager.Instance.SettingDefaultDocumentDirectory;
+            string initialDirectory = CommonLibrary.DataManager.Instance.SettingDefaultDocumentDirectory;
 
             if (System.IO.Directory.Exists(initialDirectory) == true)
             {
@@ -570,7 +570,7 @@ namespace RalriTec.Forms
             fileDialogSave.Filter = "TELVOTEC (*.telvotec)|*.telvotec|Text files (*.txt)|*.txt|All files (*.*)|*.*";
 
             // Check the setting value.
-            string initialDirectory = DataManager.Instance.SettingDefaultDocumentDirectory;
+            string initialDirectory = CommonLibrary.DataManager.Instance.SettingDefaultDocumentDirectory;
 
             if (System.IO.Directory.Exists(initialDirectory) == true)
             {
