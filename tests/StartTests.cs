@@ -35,10 +35,17 @@ namespace RalriTec.Tests
         internal static void RunProgram(Func<bool> step)
         {
             Timer timer = new Timer { Interval = 100 };
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            bool timedOut = false;
             timer.Tick += (sender, e) =>
             {
                 timer.Stop();
-                if (!step())
+                if (watch.ElapsedMilliseconds > 30000)
+                {
+                    timedOut = true;
+                    Application.ExitThread();
+                }
+                else if (!step())
                 {
                     timer.Start();
                 }
@@ -55,6 +62,7 @@ namespace RalriTec.Tests
                 Application.Run(new RalriTecFormSelector());
             }
             timer.Dispose();
+            Assert.False(timedOut, "The program did not reach the expected state.");
         }
 
         [Fact]
@@ -87,43 +95,171 @@ namespace RalriTec.Tests
         }
 
         [Fact]
-        public void BasicModeStartsTheBasicWindowAndSwitchesBothWays()
+        public void BasicModeStartsTheBasicWindowWithItsMenuForAnAdmin()
         {
             Properties.Settings.Default.SettingBasicMode = true;
             Properties.Settings.Default.Save();
-            bool basicMenuShown = false;
-            bool advancedOpened = false;
-            int step = 0;
+            bool menuShown = false;
             using (new DialogAnswers("Yes"))
             {
                 RunProgram(() =>
                 {
-                    if (step == 0)
+                    RalriTecFormBasicMode basic = Ui.OpenForm<RalriTecFormBasicMode>();
+                    if (basic == null || !basic.Visible)
                     {
-                        RalriTecFormBasicMode basic = Ui.OpenForm<RalriTecFormBasicMode>();
-                        if (basic == null || !basic.Visible)
-                        {
-                            return false;
-                        }
-                        basicMenuShown = basic.MainMenuStrip.Visible;
-                        basic.MainMenuStrip.Items["toolStripMenuItemMode"].PerformClick();
-                        step = 1;
                         return false;
                     }
+                    menuShown = basic.MainMenuStrip.Visible && Ui.OpenForm<RalriTecFormMainOld>() == null;
+                    basic.Close();
+                    return true;
+                });
+            }
+            Assert.True(menuShown);
+        }
+
+        [Fact]
+        public void SwitchModeGoesToBasicAndBackAndTheModeIsSavedOnExit()
+        {
+            Properties.Settings.Default.SettingBasicMode = false;
+            Properties.Settings.Default.Save();
+            bool basicOpened = false;
+            bool basicSaved = false;
+            bool advancedOpened = false;
+            using (new DialogAnswers("Yes"))
+            {
+                RunProgram(() =>
+                {
+                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
+                    RalriTecFormBasicMode basic = Ui.OpenForm<RalriTecFormBasicMode>();
+                    if (!basicOpened && main != null && main.Visible)
+                    {
+                        ToolStrip statusStrip = Ui.Field<StatusStrip>(main, "StatusStripFormMain");
+                        statusStrip.Items["toolStripButtonSwitchMode"].PerformClick();
+                    }
+                    else if (!basicOpened && basic != null && basic.Visible)
+                    {
+                        basicOpened = main == null;
+                        Properties.Settings.Default.Reload();
+                        basicSaved = Properties.Settings.Default.SettingBasicMode;
+                        basic.MainMenuStrip.Items["toolStripMenuItemMode"].PerformClick();
+                    }
+                    else if (basicOpened && main != null && main.Visible)
+                    {
+                        advancedOpened = basic == null;
+                        main.Close();
+                        return true;
+                    }
+                    return false;
+                });
+            }
+            Assert.True(basicOpened);
+            Assert.True(advancedOpened);
+            Assert.False(basicSaved);
+            Properties.Settings.Default.Reload();
+            Assert.False(Properties.Settings.Default.SettingBasicMode);
+        }
+
+        [Fact]
+        public void TraceLogTimerDeletesTheOldestTraceFilesDownToTheLimit()
+        {
+            Properties.Settings.Default.SettingBasicMode = false;
+            string folder = Debugging.GET_TRACE_LOGFILE_PATH();
+            TelvotecLibrary.DataManager.Instance.SettingEventLogFolderSizeLimit = 1;
+            TelvotecLibrary.DataManager.Instance.Save();
+            string changeLog = writeFile(folder, "ChangeLog.txt", 700000, 3);
+            string oldest = writeFile(folder, "Trace_old.txt", 700000, 2);
+            string newer = writeFile(folder, "Trace_newer.txt", 700000, 1);
+            using (new DialogAnswers("Yes"))
+            {
+                RunProgram(() =>
+                {
                     RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
                     if (main == null || !main.Visible)
                     {
                         return false;
                     }
-                    advancedOpened = Ui.OpenForm<RalriTecFormBasicMode>() == null;
+                    Ui.Call(Application.OpenForms.OfType<RalriTecFormSelector>().Single(), "timerTraceLog_Elapsed", null, null);
                     main.Close();
                     return true;
                 });
             }
-            Assert.True(basicMenuShown);
-            Assert.True(advancedOpened);
-            Properties.Settings.Default.Reload();
-            Assert.False(Properties.Settings.Default.SettingBasicMode);
+            Assert.False(File.Exists(oldest));
+            Assert.True(File.Exists(newer));
+            Assert.True(File.Exists(changeLog));
+            string events = File.ReadAllText(Path.Combine(folder, "EventLog.csv"));
+            Assert.Contains("RalriTecFormSelector,RalriTecFormSelector,Directory size exceeded (MB): 2 > 1", events);
+            Assert.Contains("RalriTecFormSelector,RalriTecFormSelector,New directory size (MB): 1", events);
+            File.Delete(changeLog);
+            File.Delete(newer);
+        }
+
+        [Fact]
+        public void DirectorySizeRulesKeepChangeLogAndFilesUnderTheLimit()
+        {
+            Properties.Settings.Default.SettingBasicMode = false;
+            string folder = Path.Combine(Path.GetTempPath(), "ralritec-logs-" + Guid.NewGuid().ToString("N"));
+            string changeLog = writeFile(folder, "ChangeLog.txt", 2500000, 3);
+            string other = writeFile(folder, "Capture.csv", 10, 4);
+            string small = writeFile(folder, "Trace_small.txt", 10, 5);
+            using (new DialogAnswers("Yes"))
+            {
+                RunProgram(() =>
+                {
+                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
+                    if (main == null || !main.Visible)
+                    {
+                        return false;
+                    }
+                    RalriTecFormSelector selector = Application.OpenForms.OfType<RalriTecFormSelector>().Single();
+                    Ui.Call(selector, "reduceDirectorySize", folder, 3L, ".txt");
+                    Assert.True(File.Exists(small));
+                    Ui.Call(selector, "reduceDirectorySize", folder, 1L, ".txt");
+                    main.Close();
+                    return true;
+                });
+            }
+            Assert.True(File.Exists(changeLog));
+            Assert.True(File.Exists(other));
+            Assert.False(File.Exists(small));
+            Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void EventLogGetsStartUserAndCloseLinesWithItsDelimiter()
+        {
+            Properties.Settings.Default.SettingBasicMode = false;
+            string eventLog = Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "EventLog.csv");
+            File.Delete(eventLog);
+            TelvotecLibrary.DataManager.Instance.SettingEventLogDelimiter = ";";
+            TelvotecLibrary.DataManager.Instance.Save();
+            using (new DialogAnswers("Yes"))
+            {
+                RunProgram(() =>
+                {
+                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
+                    if (main != null && main.Visible)
+                    {
+                        main.Close();
+                        return true;
+                    }
+                    return false;
+                });
+            }
+            TelvotecLibrary.DataManager.Instance.SettingEventLogDelimiter = ",";
+            TelvotecLibrary.DataManager.Instance.Save();
+            string[] lines = File.ReadAllLines(eventLog);
+            Assert.Contains(lines, l => l.EndsWith(";Application;;State;Start;RalriTec"));
+            Assert.Contains(lines, l => l.EndsWith(";Application;;User;CurrentUser;" + Environment.UserName + ";IsAdmin;True"));
+            Assert.EndsWith(";Application;;State;Close;RalriTec", lines.Last());
+        }
+
+        private static string writeFile(string folder, string name, int size, int daysOld)
+        {
+            string file = Path.Combine(folder, name);
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(file, new byte[size]);
+            File.SetLastWriteTime(file, DateTime.Now.AddDays(-daysOld));
+            return file;
         }
 
         [Fact]
