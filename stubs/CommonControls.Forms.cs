@@ -51,6 +51,16 @@ namespace CommonControls.Forms
             return ShowMessageDialog("Do you want to close " + Application.ProductName + "?", Text, MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes;
         }
 
+        /// <summary>A modal form closed from its title bar (or Close) answers Cancel, as in Windows Forms; Mono leaves None.</summary>
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            if (Modal && DialogResult == DialogResult.None)
+            {
+                DialogResult = DialogResult.Cancel;
+            }
+            base.OnClosing(e);
+        }
+
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
