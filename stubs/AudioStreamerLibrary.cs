@@ -231,6 +231,12 @@ namespace AudioStreamerLibrary.Devices
             OnPropertyChanged("MulticastSocketList");
         }
 
+        /// <summary>Reports that the audio streamed to the groups (what the group's streamers play) started or stopped.</summary>
+        internal void OnStreamStateChanged()
+        {
+            OnPropertyChanged("AudioStreamState");
+        }
+
         /// <summary>Stops the audio streamed to the groups.</summary>
         public void Stop()
         {

@@ -195,15 +195,16 @@ namespace CommonControls.Forms
         {
             HelpButton = false;
             panel1 = new Panel { Name = "panel1", Dock = DockStyle.Fill, Padding = new Padding(8) };
-            panel2 = new Panel { Name = "panel2", Dock = DockStyle.Bottom, Height = 40 };
+            // The buttons flow in from the right, wherever a derived dialog's designer puts them.
+            panel2 = new FlowLayoutPanel { Name = "panel2", Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(8, 6, 8, 0) };
             pictureBoxImage = new PictureBox { Name = "pictureBoxImage", Size = new Size(32, 32), Location = new Point(8, 8), Image = iconImage(icon) };
             labelMessage = new Label { Name = "labelMessage", AutoSize = true, Location = new Point(48, 8), MaximumSize = new Size(480, 0), Text = message };
-            checkBoxShowThisDialog = new CheckBox { Name = "checkBoxShowThisDialog", Text = "Show this dialog again", AutoSize = true, Location = new Point(8, 12), Visible = false };
-            buttonOK = new Button { Name = "buttonOK", Size = new Size(75, 23), Location = new Point(230, 8) };
-            buttonCancel = new Button { Name = "buttonCancel", Size = new Size(75, 23), Location = new Point(392, 8) };
-            buttonExtra = new Button { Name = "buttonExtra", Size = new Size(75, 23), Location = new Point(311, 8) };
+            checkBoxShowThisDialog = new CheckBox { Name = "checkBoxShowThisDialog", Text = "Show this dialog again", AutoSize = true, Margin = new Padding(3, 6, 3, 3), Visible = false };
+            buttonOK = new Button { Name = "buttonOK", Size = new Size(75, 23), AutoSize = true };
+            buttonCancel = new Button { Name = "buttonCancel", Size = new Size(75, 23), AutoSize = true };
+            buttonExtra = new Button { Name = "buttonExtra", Size = new Size(75, 23), AutoSize = true };
             panel1.Controls.AddRange(new Control[] { pictureBoxImage, labelMessage });
-            panel2.Controls.AddRange(new Control[] { checkBoxShowThisDialog, buttonOK, buttonExtra, buttonCancel });
+            panel2.Controls.AddRange(new Control[] { buttonCancel, buttonExtra, buttonOK, checkBoxShowThisDialog });
             PanelMain.Controls.Add(panel1);
             PanelMain.Controls.Add(panel2);
             ClientSize = new Size(480, 120);
@@ -211,6 +212,10 @@ namespace CommonControls.Forms
             setButtons(buttons);
             AcceptButton = buttonOK;
             UpdateSize();
+            foreach (Button button in new[] { buttonOK, buttonExtra, buttonCancel })
+            {
+                button.Click += button_Click;
+            }
         }
 
         public string Caption
@@ -236,6 +241,15 @@ namespace CommonControls.Forms
             {
                 checkBoxShowThisDialog.Checked = value;
                 checkBoxShowThisDialog.Visible = true;
+            }
+        }
+
+        /// <summary>A button closes the dialog also where it was shown without waiting for an answer (Show).</summary>
+        private void button_Click(object sender, EventArgs e)
+        {
+            if (!Modal)
+            {
+                Close();
             }
         }
 

@@ -597,11 +597,12 @@ namespace CommonLibrary.Automation
             }
         }
 
+        /// <summary>Polls the triggers about once a second, the first time a second after the start (once the devices answer).</summary>
         public void Start()
         {
             if (pollTimer == null)
             {
-                pollTimer = new Timer(_ => post(Poll), null, 0, 1000);
+                pollTimer = new Timer(_ => post(Poll), null, 1000, 1000);
             }
         }
 

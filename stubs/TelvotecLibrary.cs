@@ -307,6 +307,18 @@ namespace TelvotecLibrary.Devices
             }
         }
 
+        /// <summary>Reports a part's change of the property as the device's own, as a device reports its parts' status.</summary>
+        protected void ReportPartChanges(INotifyPropertyChanged part, string propertyName)
+        {
+            part.PropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == propertyName)
+                {
+                    OnPropertyChanged(propertyName);
+                }
+            };
+        }
+
         public virtual void AddDevice(DeviceTypes deviceType)
         {
             throw new NotSupportedException(DeviceDescription + " holds no " + deviceType + " device.");
@@ -401,10 +413,12 @@ namespace TelvotecLibrary.Devices
 
         protected TelvotecNetworkAudioDevice(TelvotecDeviceTypes telvotecType) : base(telvotecType)
         {
+            ReportPartChanges(AudioStreamer, "AudioStreamState");
         }
 
         protected TelvotecNetworkAudioDevice(TelvotecDeviceTypes telvotecType, IDiscoveryResponse discoveryResponse) : base(telvotecType, discoveryResponse)
         {
+            ReportPartChanges(AudioStreamer, "AudioStreamState");
         }
 
         protected override IEnumerable<NetworkDevice> Parts
@@ -486,6 +500,7 @@ namespace TelvotecLibrary.Devices
 
         public TelvotecMnsDevice(TelvotecDeviceTypes telvotecType) : base(telvotecType)
         {
+            ReportPartChanges(MassNotifier, "StatusDetails");
         }
 
         public TelvotecMnsDevice(IDiscoveryResponse discoveryResponse) : this(TelvotecDeviceTypes.RalriTec, discoveryResponse)
@@ -494,6 +509,7 @@ namespace TelvotecLibrary.Devices
 
         public TelvotecMnsDevice(TelvotecDeviceTypes telvotecType, IDiscoveryResponse discoveryResponse) : base(telvotecType, discoveryResponse)
         {
+            ReportPartChanges(MassNotifier, "StatusDetails");
         }
 
         protected override TelvotecDeviceTypes DefaultType { get { return TelvotecDeviceTypes.RalriTec; } }
@@ -926,6 +942,13 @@ namespace TelvotecLibrary.Devices
         public TelvotecGroupManager()
         {
             automationManager = new AutomationManager(createAction, execute);
+            DevicePropertyChanged += (sender, e) =>
+            {
+                if (e.PropertyName == "AudioStreamState")
+                {
+                    Multicaster.OnStreamStateChanged();
+                }
+            };
         }
 
         public MulticastAudioStreamDevice Multicaster { get; } = new MulticastAudioStreamDevice();
