@@ -205,6 +205,13 @@ namespace CommonControls.UserControls.Options
                 checkBoxAvailability, labelPingRate, textBoxNumericInputPingRate, checkBoxLogNetworkTrafficStatistics });
         }
 
+        /// <summary>Saves the page and CommonLibrary's device settings, which a derived page sets before (multicast TTL).</summary>
+        public override void SaveOptionSettings()
+        {
+            base.SaveOptionSettings();
+            CommonLibrary.DataManager.Instance.Save();
+        }
+
         protected override void InitializeTreeNode()
         {
             DefaultTitle = StringResourceManager.Instance.Devices;

@@ -24,6 +24,13 @@ namespace CommonLibrary
             }
         }
 
+        /// <summary>Puts every setting back to its default and stores that (Mono's own Reset writes the old values back).</summary>
+        public new void Reset()
+        {
+            provider.Reset(Context);
+            Reload();
+        }
+
         /// <summary>The value this setting had in the newest older version of the program, or null.</summary>
         public new object GetPreviousVersion(string propertyName)
         {
