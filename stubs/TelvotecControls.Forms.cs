@@ -860,42 +860,20 @@ namespace TelvotecControls.Forms
         }
     }
 
-    /// <summary>Edits the audio presets ("name|file|hotkey").</summary>
+    /// <summary>Edits the audio presets ("name|file|hotkey"); OK saves them.</summary>
     public class FormAudioPresetListManager : DialogBase
     {
-        private readonly ListBox listBoxPresets = new ListBox { Name = "listBoxPresets", Dock = DockStyle.Fill };
-        private readonly TextBox textBoxPreset = new TextBox { Name = "textBoxPreset", Dock = DockStyle.Top };
+        private readonly AudioStreamerControls.UserControls.Presets.PresetListManagerUserControl presetList =
+            new AudioStreamerControls.UserControls.Presets.PresetListManagerUserControl { Name = "presetList", Dock = DockStyle.Fill };
 
         public FormAudioPresetListManager()
         {
             Text = "Audio Presets";
             ClientSize = new Size(360, 260);
-            FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 32, FlowDirection = FlowDirection.RightToLeft };
-            Button buttonOk = new Button { Name = "buttonOk", Text = StringResourceManager.Instance.OK, DialogResult = DialogResult.OK };
-            Button buttonAdd = new Button { Name = "buttonAdd", Text = "Add" };
-            Button buttonRemove = new Button { Name = "buttonRemove", Text = "Remove" };
-            buttonAdd.Click += (sender, e) =>
-            {
-                if (textBoxPreset.Text.Length > 0)
-                {
-                    listBoxPresets.Items.Add(AudioPreset.Parse(textBoxPreset.Text).ToString());
-                }
-            };
-            buttonRemove.Click += (sender, e) =>
-            {
-                if (listBoxPresets.SelectedIndex >= 0)
-                {
-                    listBoxPresets.Items.RemoveAt(listBoxPresets.SelectedIndex);
-                }
-            };
-            buttons.Controls.AddRange(new Control[] { buttonOk, buttonRemove, buttonAdd });
-            PanelMain.Controls.Add(listBoxPresets);
-            PanelMain.Controls.Add(textBoxPreset);
-            PanelMain.Controls.Add(buttons);
-            foreach (string preset in AudioStreamerLibrary.DataManager.Instance.SettingAudioPresets ?? new StringCollection())
-            {
-                listBoxPresets.Items.Add(preset);
-            }
+            Button buttonOk = new Button { Name = "buttonOk", Text = StringResourceManager.Instance.OK, Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
+            PanelMain.Controls.Add(presetList);
+            PanelMain.Controls.Add(buttonOk);
+            presetList.LoadAudioPresets();
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
@@ -903,10 +881,7 @@ namespace TelvotecControls.Forms
             base.OnFormClosed(e);
             if (DialogResult == DialogResult.OK)
             {
-                StringCollection presets = new StringCollection();
-                presets.AddRange(listBoxPresets.Items.Cast<string>().ToArray());
-                AudioStreamerLibrary.DataManager.Instance.SettingAudioPresets = presets;
-                AudioStreamerLibrary.DataManager.Instance.Save();
+                presetList.SaveAudioPresets();
             }
         }
     }
