@@ -311,7 +311,7 @@ namespace AudioStreamerControls.UserControls.Network
             dataGridViewGroups.Columns.Add("ColumnPort", "Port");
             dataGridViewGroups.Columns.Add(new DataGridViewCheckBoxColumn { Name = "ColumnEnabled", HeaderText = "Enabled" });
             dataGridViewGroups.CellValueChanged += (sender, e) => takeRows();
-            dataGridViewGroups.RowsRemoved += (sender, e) => takeRows();
+            dataGridViewGroups.UserDeletedRow += (sender, e) => takeRows();
             groupBoxMode.Controls.Add(new Label { Text = "Groups are streamed to in multicast routing.", Dock = DockStyle.Fill });
             PanelMain.Controls.Add(dataGridViewGroups);
             PanelMain.Controls.Add(groupBoxMode);

@@ -213,6 +213,7 @@ namespace CommonControls.UserControls.DeviceNavigators
         protected Button buttonMulticastGroups;
         protected Button buttonManageDeviceList;
         private IDeviceManager deviceManager;
+        private bool searching;
 
         public event EventHandler ShowStatus;
         public event EventHandler ShowTools;
@@ -285,6 +286,7 @@ namespace CommonControls.UserControls.DeviceNavigators
                     deviceManager.DevicePropertyChanged -= deviceManager_DevicePropertyChanged;
                     deviceManager.SelectedDeviceChanged -= deviceManager_SelectedDeviceChanged;
                     deviceManager.StateChanged -= deviceManager_DevicePropertyChanged;
+                    deviceManager.DiscoveryCompleted -= deviceManager_DiscoveryCompleted;
                 }
                 deviceManager = value;
                 if (deviceManager != null)
@@ -293,6 +295,7 @@ namespace CommonControls.UserControls.DeviceNavigators
                     deviceManager.DevicePropertyChanged += deviceManager_DevicePropertyChanged;
                     deviceManager.SelectedDeviceChanged += deviceManager_SelectedDeviceChanged;
                     deviceManager.StateChanged += deviceManager_DevicePropertyChanged;
+                    deviceManager.DiscoveryCompleted += deviceManager_DiscoveryCompleted;
                 }
                 reloadDevices();
                 HandleSelectedDeviceChanged();
@@ -303,9 +306,19 @@ namespace CommonControls.UserControls.DeviceNavigators
         {
         }
 
-        /// <summary>A device of the manager joins the grid (the derived grid keeps the bound rows).</summary>
+        /// <summary>
+        /// A device joins the grid (the derived grid keeps the bound rows); a found device that the manager does not
+        /// list yet (by address) joins the manager, whose list change brings it into the grid.
+        /// </summary>
         protected virtual void AddDeviceToControl(ICommunicationsDevice device)
         {
+            INetworkDevice networkDevice = device as INetworkDevice;
+            if (deviceManager != null && networkDevice != null && !deviceManager.DeviceList.Contains(device)
+                && !deviceManager.DeviceList.OfType<INetworkDevice>().Any(d => d.RemoteIpAddress == networkDevice.RemoteIpAddress))
+            {
+                deviceManager.AddDevice(device);
+                return;
+            }
             buttonConnect.Enabled = true;
         }
 
@@ -350,6 +363,47 @@ namespace CommonControls.UserControls.DeviceNavigators
         {
             base.OnLoad(e);
             CreateContextMenuStripHitTestNone();
+            ToolStripItem refresh = ContextMenuStripHitTestNone?.Items["toolStripMenuItemRefresh"];
+            if (refresh != null)
+            {
+                refresh.Click += (sender, args) => searchForDevices();
+            }
+        }
+
+        /// <summary>The refresh item of the empty-area menu searches for devices; each one found joins the grid.</summary>
+        private void searchForDevices()
+        {
+            if (deviceManager != null && !searching)
+            {
+                searching = true;
+                deviceManager.StartDiscovery();
+            }
+        }
+
+        /// <summary>A disposed grid no longer follows its manager (which outlives the window).</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DeviceManager = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        private void deviceManager_DiscoveryCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (!searching)
+            {
+                return;
+            }
+            searching = false;
+            if (e.Error == null && !e.Cancelled)
+            {
+                foreach (IDiscoveryResponse response in deviceManager.DiscoveryResponseList.ToList())
+                {
+                    AddDeviceToControl(response);
+                }
+            }
         }
 
         private void reloadDevices()

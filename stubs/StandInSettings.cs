@@ -152,6 +152,8 @@ namespace CommonLibrary
                 SettingsPropertyValue previous = GetPreviousVersion(context, property);
                 if (previous != null)
                 {
+                    // Mono serializes a value again from its deserialized object: read it before it is written.
+                    object value = previous.PropertyValue;
                     previous.IsDirty = true;
                     values.Add(previous);
                 }
