@@ -214,6 +214,7 @@ namespace CommonControls.UserControls.DeviceNavigators
         protected Button buttonManageDeviceList;
         private IDeviceManager deviceManager;
         private bool searching;
+        private bool refreshing;
 
         public event EventHandler ShowStatus;
         public event EventHandler ShowTools;
@@ -351,6 +352,7 @@ namespace CommonControls.UserControls.DeviceNavigators
             int index = deviceManager == null ? -1 : deviceManager.SelectedDeviceIndex;
             if (index >= 0 && index < dataGridViewDeviceList.Rows.Count && !dataGridViewDeviceList.Rows[index].Selected)
             {
+                dataGridViewDeviceList.ClearSelection();
                 dataGridViewDeviceList.Rows[index].Selected = true;
             }
             bool selected = deviceManager != null && deviceManager.SelectedDevice != null;
@@ -406,30 +408,68 @@ namespace CommonControls.UserControls.DeviceNavigators
             }
         }
 
+        /// <summary>
+        /// Lists the manager's devices. Mono maps the bound columns to properties when the grid binds, from the first
+        /// item's type (from the list's item type while the list is empty, whose inherited properties it misses), so
+        /// the grid binds again once the devices are in.
+        /// </summary>
         private void reloadDevices()
         {
             BindingSource source = bindingSource;
-            if (source != null)
+            refreshing = true;
+            try
             {
-                source.Clear();
+                if (source != null)
+                {
+                    source.Clear();
+                }
+                if (deviceManager == null)
+                {
+                    return;
+                }
+                foreach (ICommunicationsDevice device in deviceManager.DeviceList)
+                {
+                    AddDeviceToControl(device);
+                }
+                if (source != null)
+                {
+                    dataGridViewDeviceList.DataSource = null;
+                    dataGridViewDeviceList.DataSource = source;
+                }
             }
-            if (deviceManager == null)
+            finally
             {
-                return;
-            }
-            foreach (ICommunicationsDevice device in deviceManager.DeviceList)
-            {
-                AddDeviceToControl(device);
+                refreshing = false;
             }
             refreshRows();
         }
 
+        /// <summary>
+        /// Shows the devices' values again. Rebuilt rows lose the selection (Mono selects the first): the manager's
+        /// selected device is selected again, or, while it has none, the grid's selected row becomes it.
+        /// </summary>
         private void refreshRows()
         {
             BindingSource source = bindingSource;
-            if (source != null)
+            refreshing = true;
+            try
             {
-                source.ResetBindings(false);
+                if (source != null)
+                {
+                    source.ResetBindings(false);
+                }
+            }
+            finally
+            {
+                refreshing = false;
+            }
+            if (deviceManager != null && deviceManager.SelectedDeviceIndex >= 0)
+            {
+                HandleSelectedDeviceChanged();
+            }
+            else
+            {
+                dataGridViewDeviceList_SelectionChanged(dataGridViewDeviceList, EventArgs.Empty);
             }
             DataBindingComplete(dataGridViewDeviceList, new DataGridViewBindingCompleteEventArgs(ListChangedType.Reset));
         }
@@ -454,7 +494,7 @@ namespace CommonControls.UserControls.DeviceNavigators
 
         private void dataGridViewDeviceList_SelectionChanged(object sender, EventArgs e)
         {
-            if (deviceManager != null && dataGridViewDeviceList.SelectedRows.Count > 0)
+            if (!refreshing && deviceManager != null && dataGridViewDeviceList.SelectedRows.Count > 0)
             {
                 deviceManager.SelectedDeviceIndex = dataGridViewDeviceList.SelectedRows[0].Index;
             }

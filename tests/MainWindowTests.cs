@@ -133,19 +133,22 @@ namespace RalriTec.Tests
                     manager.AddDevice(new TelvotecMnsDevice { RemoteIpAddress = "127.0.0.12", DeviceName = "Yard" });
                     grid(main).Rows[1].Selected = true;
                     Assert.Equal("Yard", manager.SelectedDevice.DeviceName);
-                    manager.SelectedDeviceIndex = 0;
-                    Assert.True(grid(main).Rows[0].Selected);
 
                     Assert.True(connect(manager));
-                    Assert.True(Ui.WaitFor(() => cell(main, 0, "ColumnStatus") == "Connected"));
+                    Assert.True(Ui.WaitFor(() => cell(main, 0, "ColumnStatus") == "Connected" && cell(main, 1, "ColumnStatus") == "Connected"));
                     Assert.Equal("00:08:E1:00:00:11", cell(main, 0, "ColumnMacAddress"));
+                    Assert.True(grid(main).Rows[1].Selected);
+                    Assert.Equal("Yard", manager.SelectedDevice.DeviceName);
 
                     ContextMenuStrip menu = (ContextMenuStrip)Ui.Call(navigator(main), "GetNewDeviceContextMenuStrip");
                     Assert.Equal(new[] { "Connect", "Configure" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
                     menu.Items["toolStripMenuItemConnect"].PerformClick();
-                    Assert.True(Ui.WaitFor(() => cell(main, 0, "ColumnStatus") == "Disconnected"));
+                    Assert.True(Ui.WaitFor(() => cell(main, 1, "ColumnStatus") == "Disconnected"));
                     menu.Items["toolStripMenuItemConnect"].PerformClick();
-                    Assert.True(Ui.WaitFor(() => cell(main, 0, "ColumnStatus") == "Connected"));
+                    Assert.True(Ui.WaitFor(() => cell(main, 1, "ColumnStatus") == "Connected"));
+
+                    manager.SelectedDeviceIndex = 0;
+                    Assert.Equal(new[] { true, false }, grid(main).Rows.Cast<DataGridViewRow>().Select(r => r.Selected));
                 });
             }
         }
@@ -153,7 +156,7 @@ namespace RalriTec.Tests
         [Fact]
         public void EmptyGridMenuAddsANewDeviceAndSearchesForDevices()
         {
-            StartTests.SaveDeviceList("127.0.0.11", "Gate");
+            CommonControls.Properties.Settings.Default.SettingNetworkDeviceList = new StringCollection();
             AudioStreamerLibrary.DataManager.Instance.SettingDefaultBarixDiscoveryEnabled = true;
             string tower = ", { 'kind': 'barix', 'ip': '127.0.0.14', 'mac': '00:08:E1:00:00:14', 'name': 'Tower', 'type': 'RalriTec' }";
             using (new Network(network("Custom", tower)))
@@ -164,19 +167,20 @@ namespace RalriTec.Tests
                     Assert.Equal(new[] { "Add New Device", "Search For Devices" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
                     using (when<FormAddNewRalriTec>(dialog =>
                     {
-                        dialog.IpAddress = "127.0.0.12";
+                        dialog.IpAddress = "127.0.0.11";
                         click(dialog, "buttonOk");
                     }))
                     {
                         menu.Items["toolStripMenuItemAddNewDevice"].PerformClick();
                     }
-                    Assert.Equal(2, grid(main).Rows.Count);
-                    Assert.Equal("127.0.0.12", cell(main, 1, "ColumnIpAddress"));
+                    Assert.Equal(1, grid(main).Rows.Count);
+                    Assert.Equal("127.0.0.11", cell(main, 0, "ColumnIpAddress"));
 
                     menu.Items["toolStripMenuItemRefresh"].PerformClick();
-                    Assert.True(Ui.WaitFor(() => grid(main).Rows.Count == 3));
-                    Assert.Equal("127.0.0.14", cell(main, 2, "ColumnIpAddress"));
-                    Assert.Equal(3, manager.DeviceCount);
+                    Assert.True(Ui.WaitFor(() => grid(main).Rows.Count == 2));
+                    Assert.Equal("Tower", cell(main, 1, "ColumnDeviceName"));
+                    Assert.Equal("127.0.0.14", cell(main, 1, "ColumnIpAddress"));
+                    Assert.Equal(2, manager.DeviceCount);
                 });
             }
         }
