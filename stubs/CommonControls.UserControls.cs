@@ -213,6 +213,8 @@ namespace CommonControls.UserControls.DeviceNavigators
         protected Button buttonMulticastGroups;
         protected Button buttonManageDeviceList;
         private IDeviceManager deviceManager;
+        private bool searching;
+        private bool refreshing;
 
         public event EventHandler ShowStatus;
         public event EventHandler ShowTools;
@@ -285,6 +287,7 @@ namespace CommonControls.UserControls.DeviceNavigators
                     deviceManager.DevicePropertyChanged -= deviceManager_DevicePropertyChanged;
                     deviceManager.SelectedDeviceChanged -= deviceManager_SelectedDeviceChanged;
                     deviceManager.StateChanged -= deviceManager_DevicePropertyChanged;
+                    deviceManager.DiscoveryCompleted -= deviceManager_DiscoveryCompleted;
                 }
                 deviceManager = value;
                 if (deviceManager != null)
@@ -293,6 +296,7 @@ namespace CommonControls.UserControls.DeviceNavigators
                     deviceManager.DevicePropertyChanged += deviceManager_DevicePropertyChanged;
                     deviceManager.SelectedDeviceChanged += deviceManager_SelectedDeviceChanged;
                     deviceManager.StateChanged += deviceManager_DevicePropertyChanged;
+                    deviceManager.DiscoveryCompleted += deviceManager_DiscoveryCompleted;
                 }
                 reloadDevices();
                 HandleSelectedDeviceChanged();
@@ -303,9 +307,19 @@ namespace CommonControls.UserControls.DeviceNavigators
         {
         }
 
-        /// <summary>A device of the manager joins the grid (the derived grid keeps the bound rows).</summary>
+        /// <summary>
+        /// A device joins the grid (the derived grid keeps the bound rows); a found device that the manager does not
+        /// list yet (by address) joins the manager, whose list change brings it into the grid.
+        /// </summary>
         protected virtual void AddDeviceToControl(ICommunicationsDevice device)
         {
+            INetworkDevice networkDevice = device as INetworkDevice;
+            if (deviceManager != null && networkDevice != null && !deviceManager.DeviceList.Contains(device)
+                && !deviceManager.DeviceList.OfType<INetworkDevice>().Any(d => d.RemoteIpAddress == networkDevice.RemoteIpAddress))
+            {
+                deviceManager.AddDevice(device);
+                return;
+            }
             buttonConnect.Enabled = true;
         }
 
@@ -338,6 +352,7 @@ namespace CommonControls.UserControls.DeviceNavigators
             int index = deviceManager == null ? -1 : deviceManager.SelectedDeviceIndex;
             if (index >= 0 && index < dataGridViewDeviceList.Rows.Count && !dataGridViewDeviceList.Rows[index].Selected)
             {
+                dataGridViewDeviceList.ClearSelection();
                 dataGridViewDeviceList.Rows[index].Selected = true;
             }
             bool selected = deviceManager != null && deviceManager.SelectedDevice != null;
@@ -350,32 +365,111 @@ namespace CommonControls.UserControls.DeviceNavigators
         {
             base.OnLoad(e);
             CreateContextMenuStripHitTestNone();
+            ToolStripItem refresh = ContextMenuStripHitTestNone?.Items["toolStripMenuItemRefresh"];
+            if (refresh != null)
+            {
+                refresh.Click += (sender, args) => searchForDevices();
+            }
         }
 
-        private void reloadDevices()
+        /// <summary>The refresh item of the empty-area menu searches for devices; each one found joins the grid.</summary>
+        private void searchForDevices()
         {
-            BindingSource source = bindingSource;
-            if (source != null)
+            if (deviceManager != null && !searching)
             {
-                source.Clear();
+                searching = true;
+                deviceManager.StartDiscovery();
             }
-            if (deviceManager == null)
+        }
+
+        /// <summary>A disposed grid no longer follows its manager (which outlives the window).</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DeviceManager = null;
+            }
+            base.Dispose(disposing);
+        }
+
+        private void deviceManager_DiscoveryCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (!searching)
             {
                 return;
             }
-            foreach (ICommunicationsDevice device in deviceManager.DeviceList)
+            searching = false;
+            if (e.Error == null && !e.Cancelled)
             {
-                AddDeviceToControl(device);
+                foreach (IDiscoveryResponse response in deviceManager.DiscoveryResponseList.ToList())
+                {
+                    AddDeviceToControl(response);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Lists the manager's devices. Mono maps the bound columns to properties when the grid binds, from the first
+        /// item's type (from the list's item type while the list is empty, whose inherited properties it misses), so
+        /// the grid binds again once the devices are in.
+        /// </summary>
+        private void reloadDevices()
+        {
+            BindingSource source = bindingSource;
+            refreshing = true;
+            try
+            {
+                if (source != null)
+                {
+                    source.Clear();
+                }
+                if (deviceManager == null)
+                {
+                    return;
+                }
+                foreach (ICommunicationsDevice device in deviceManager.DeviceList)
+                {
+                    AddDeviceToControl(device);
+                }
+                if (source != null)
+                {
+                    dataGridViewDeviceList.DataSource = null;
+                    dataGridViewDeviceList.DataSource = source;
+                }
+            }
+            finally
+            {
+                refreshing = false;
             }
             refreshRows();
         }
 
+        /// <summary>
+        /// Shows the devices' values again. Rebuilt rows lose the selection (Mono selects the first): the manager's
+        /// selected device is selected again, or, while it has none, the grid's selected row becomes it.
+        /// </summary>
         private void refreshRows()
         {
             BindingSource source = bindingSource;
-            if (source != null)
+            refreshing = true;
+            try
             {
-                source.ResetBindings(false);
+                if (source != null)
+                {
+                    source.ResetBindings(false);
+                }
+            }
+            finally
+            {
+                refreshing = false;
+            }
+            if (deviceManager != null && deviceManager.SelectedDeviceIndex >= 0)
+            {
+                HandleSelectedDeviceChanged();
+            }
+            else
+            {
+                dataGridViewDeviceList_SelectionChanged(dataGridViewDeviceList, EventArgs.Empty);
             }
             DataBindingComplete(dataGridViewDeviceList, new DataGridViewBindingCompleteEventArgs(ListChangedType.Reset));
         }
@@ -400,7 +494,7 @@ namespace CommonControls.UserControls.DeviceNavigators
 
         private void dataGridViewDeviceList_SelectionChanged(object sender, EventArgs e)
         {
-            if (deviceManager != null && dataGridViewDeviceList.SelectedRows.Count > 0)
+            if (!refreshing && deviceManager != null && dataGridViewDeviceList.SelectedRows.Count > 0)
             {
                 deviceManager.SelectedDeviceIndex = dataGridViewDeviceList.SelectedRows[0].Index;
             }
