@@ -253,7 +253,8 @@ namespace TelvotecLibrary.Devices
         bool HasCameraController { get; }
     }
 
-    public interface ITelvotecIoDevice : ITelvotecBase
+    /// <summary>An I/O device; it is one of the devices of a device list (RalriTecManagerDataGridView binds them all as ITelvotecDevice).</summary>
+    public interface ITelvotecIoDevice : ITelvotecDevice
     {
     }
 
@@ -610,8 +611,8 @@ namespace TelvotecLibrary.Devices
         public override bool PanTiltControllerConnected { get { return HasPanTilt && !NotConnected; } }
     }
 
-    /// <summary>A TELVOTEC I/O device holding Barionet or WebRelay devices.</summary>
-    public class TelvotecIoDevice : TelvotecNetworkDevice, ITelvotecIoDevice
+    /// <summary>A TELVOTEC I/O device holding Barionet or WebRelay devices; it has no audio and no power control.</summary>
+    public class TelvotecIoDevice : TelvotecNetworkAudioDevice, ITelvotecIoDevice
     {
         private readonly List<DiscreteIoDevice> ioDevices = new List<DiscreteIoDevice>();
 
@@ -625,9 +626,11 @@ namespace TelvotecLibrary.Devices
 
         protected override TelvotecDeviceTypes DefaultType { get { return TelvotecDeviceTypes.TelvotecInputOutput; } }
 
-        protected override IEnumerable<NetworkDevice> Parts { get { return ioDevices; } }
+        protected override IEnumerable<NetworkDevice> Parts { get { return base.Parts.Concat(ioDevices); } }
 
-        public IList<DiscreteIoDevice> IoDevices { get { return ioDevices; } }
+        public override bool HasAudioStreamer { get { return false; } }
+        public override bool HasAudioAmplifier { get { return false; } }
+        public override bool HasPowerControl { get { return false; } }
 
         public override void AddDevice(DeviceTypes deviceType)
         {

@@ -323,7 +323,7 @@ namespace RalriTec.Tests
                 Assert.Equal(new[] { TelvotecDeviceTypes.TELVOTEC_5000RX, TelvotecDeviceTypes.TELVOTEC_1000RX, TelvotecDeviceTypes.TELVOTEC_450RX,
                     TelvotecDeviceTypes.TelvotecInputOutput, TelvotecDeviceTypes.TELVOTEC_Device_2 }, devices.Cast<ITelvotecBase>().Select(d => d.TelvotecType).ToArray());
                 Assert.Equal(new[] { "127.0.0.52", "127.0.0.53", "127.0.0.55", "127.0.0.56", "127.0.0.57" }, devices.Cast<INetworkDevice>().Select(d => d.RemoteIpAddress));
-                Assert.Equal("WebRelay", Assert.IsType<TelvotecIoDevice>(devices[3]).IoDevices.Single().DeviceDescription);
+                Assert.Contains("\"IoDevices\":[\"WebRelay\"]", Assert.IsType<TelvotecIoDevice>(devices[3]).Stringify());
                 Assert.IsType<TelvotecMnsDeviceGen2>(devices[4]);
                 Assert.Equal(SpeakerTypes.Speaker_360Series_Double, ((ITelvotecBase)devices[0]).SpeakerType);
             }, types.Select(type => (object)on<FormAddNewRalriTec>(dialog =>
@@ -383,7 +383,7 @@ namespace RalriTec.Tests
                 IList<ICommunicationsDevice> devices = form.DeviceManager.DeviceList;
                 Assert.Equal(new[] { TelvotecDeviceTypes.TELVOTEC_360X, TelvotecDeviceTypes.TELVOTEC_420X, TelvotecDeviceTypes.TELVOTEC_1000X,
                     TelvotecDeviceTypes.TelvotecInputOutput, TelvotecDeviceTypes.TELVOTEC_Device_2 }, devices.Cast<ITelvotecBase>().Select(d => d.TelvotecType).ToArray());
-                Assert.Equal("WebRelay", Assert.IsType<TelvotecIoDevice>(devices[3]).IoDevices.Single().DeviceDescription);
+                Assert.Contains("\"IoDevices\":[\"WebRelay\"]", Assert.IsType<TelvotecIoDevice>(devices[3]).Stringify());
                 Assert.IsType<TelvotecMnsDeviceGen2>(devices[4]);
                 Assert.Equal(new[] { "127.0.0.64", "127.0.0.65", "127.0.0.67", "127.0.0.68", "127.0.0.69" }, devices.Cast<INetworkDevice>().Select(d => d.RemoteIpAddress));
             }, types.Select(type => (object)on<FormAddNewRalriTecRange>(dialog =>
@@ -444,7 +444,7 @@ namespace RalriTec.Tests
                 advancedItem(form, "toolStripMenuItemImportDevices").PerformClick();
                 Assert.Equal(saved.Select(d => d.GetType()), form.DeviceManager.DeviceList.Select(d => d.GetType()));
                 Assert.Equal(saved.Select(d => d.Guid), form.DeviceManager.DeviceList.Select(d => d.Guid));
-                Assert.Equal("Barionet", ((TelvotecIoDevice)form.DeviceManager.DeviceList[1]).IoDevices.Single().DeviceDescription);
+                Assert.Contains("\"IoDevices\":[\"Barionet\"]", ((TelvotecIoDevice)form.DeviceManager.DeviceList[1]).Stringify());
             }, fileName(file), fileName(file));
             File.Delete(file);
             Assert.Equal(saved.Select(d => "{\"Class\":\"" + d.GetType().Name + "\""), lines.Select(l => l.Substring(0, l.IndexOf(','))));

@@ -130,7 +130,7 @@ namespace RalriTec.Tests
                     Assert.Equal("RalriTec", cell(main, 0, "ColumnDeviceType"));
                     Assert.Equal("Disconnected", cell(main, 0, "ColumnStatus"));
 
-                    manager.AddDevice(new TelvotecMnsDevice { RemoteIpAddress = "127.0.0.12", DeviceName = "Yard" });
+                    manager.AddDevice(new TelvotecIoDevice { RemoteIpAddress = "127.0.0.12", DeviceName = "Yard" });
                     grid(main).Rows[1].Selected = true;
                     Assert.Equal("Yard", manager.SelectedDevice.DeviceName);
 
