@@ -409,7 +409,7 @@ namespace TelvotecLibrary.Devices
     /// <summary>A TELVOTEC device with audio, power control and (optionally) a Barix streamer.</summary>
     public abstract class TelvotecNetworkAudioDevice : TelvotecNetworkDevice, ITelvotecDevice
     {
-        private bool powerState = true;
+        private bool powerState;
         private bool? networkPower;
 
         protected TelvotecNetworkAudioDevice(TelvotecDeviceTypes telvotecType) : base(telvotecType)
@@ -459,10 +459,20 @@ namespace TelvotecLibrary.Devices
             base.ApplyNetworkEntry(entry, connecting);
             ((BarixStreamingDevice)AudioStreamer).ApplyFirmware((string)entry["firmware"]);
             bool power = (bool?)entry["power"] ?? true;
-            if (networkPower != power)
+            if (connecting || networkPower != power)
             {
                 networkPower = power;
                 PowerState = power;
+            }
+        }
+
+        /// <summary>A device that does not answer reports no power.</summary>
+        protected internal override void SetConnectionState(ConnectionStateType state)
+        {
+            base.SetConnectionState(state);
+            if (state == ConnectionStateType.Disconnected)
+            {
+                PowerState = false;
             }
         }
 

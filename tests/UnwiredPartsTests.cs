@@ -109,7 +109,7 @@ namespace RalriTec.Tests
             using (Network network = new Network(RelayNetwork.Replace("%power", "true")))
             {
                 menu.Device = relay;
-                bool enabledWhileDisconnected = power.Enabled;
+                string whileDisconnected = state();
                 relay.Connect();
                 Assert.True(Ui.WaitFor(() => state() == "enabled, checked"));
                 network.Write(RelayNetwork.Replace("%power", "false"));
@@ -117,11 +117,11 @@ namespace RalriTec.Tests
                 mns.Connect();
                 Assert.True(Ui.WaitFor(() => !mns.NotConnected));
                 menu.Device = mns;
-                Assert.False(enabledWhileDisconnected);
+                Assert.Equal("disabled", whileDisconnected);
                 Assert.Equal("disabled", state());
                 menu.Device = relay;
                 relay.Disconnect();
-                Assert.True(Ui.WaitFor(() => !power.Enabled));
+                Assert.True(Ui.WaitFor(() => state() == "disabled"));
                 mns.Disconnect();
             }
         }
