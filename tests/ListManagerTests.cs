@@ -73,8 +73,17 @@ namespace RalriTec.Tests
             using (Timer timer = new Timer { Interval = 50 })
             {
                 HashSet<Form> seen = new HashSet<Form> { form };
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
                 timer.Tick += (sender, e) =>
                 {
+                    if (watch.ElapsedMilliseconds > 60000)
+                    {
+                        failure = failure ?? new TimeoutException("A dialog was left open.");
+                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                        {
+                            open.DialogResult = DialogResult.Cancel;
+                        }
+                    }
                     foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && seen.Add(f)).ToList())
                     {
                         messages.Add(dialog.Text + ": " + (dialog as MessageDialog)?.Message);
@@ -426,6 +435,7 @@ namespace RalriTec.Tests
         [Fact]
         public void ExportWritesALinePerDeviceAndImportReadsThemBack()
         {
+            CommonLibrary.DataManager.Instance.SettingDefaultDocumentDirectory = Path.GetTempPath();
             TelvotecIoDevice io = new TelvotecIoDevice { RemoteIpAddress = "127.0.0.72" };
             io.AddDevice(DeviceTypes.Barionet);
             TelvotecNetworkDevice[] saved = { new TelvotecMnsDevice { RemoteIpAddress = "127.0.0.71", DeviceName = "Gate" }, io,
@@ -453,6 +463,7 @@ namespace RalriTec.Tests
         [Fact]
         public void ImportSkipsALineOfAnUnknownClassWithATrace()
         {
+            CommonLibrary.DataManager.Instance.SettingDefaultDocumentDirectory = Path.GetTempPath();
             saveList();
             string file = Path.Combine(Path.GetTempPath(), "ralritec-" + Guid.NewGuid().ToString("N") + ".telvotec");
             File.WriteAllText(file, "{\"Class\":\"CameraDevice\",\"RemoteIpAddress\":\"127.0.0.75\"}\r\n\r\n"
