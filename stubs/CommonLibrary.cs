@@ -146,8 +146,6 @@ namespace CommonLibrary.BaseTypes
 
         public BitFlag16(ushort value) { this.value = value; }
 
-        public bool this[int bit] { get { return (value & (1 << bit)) != 0; } }
-
         public static explicit operator BitFlag16(int value) { return new BitFlag16((ushort)value); }
     }
 
