@@ -248,6 +248,7 @@ namespace AudioStreamerControls.UserControls.Presets
     {
         private readonly ListBox listBoxPresets = new ListBox { Name = "listBoxPresets", Dock = DockStyle.Fill };
         private readonly TextBox textBoxPreset = new TextBox { Name = "textBoxPreset", Dock = DockStyle.Top };
+        private bool modified;
 
         public PresetListManagerUserControl()
         {
@@ -259,6 +260,7 @@ namespace AudioStreamerControls.UserControls.Presets
                 if (textBoxPreset.Text.Length > 0)
                 {
                     listBoxPresets.Items.Add(AudioPreset.Parse(textBoxPreset.Text).ToString());
+                    modified = true;
                 }
             };
             buttonRemove.Click += (sender, e) =>
@@ -266,6 +268,7 @@ namespace AudioStreamerControls.UserControls.Presets
                 if (listBoxPresets.SelectedIndex >= 0)
                 {
                     listBoxPresets.Items.RemoveAt(listBoxPresets.SelectedIndex);
+                    modified = true;
                 }
             };
             buttons.Controls.AddRange(new Control[] { buttonAdd, buttonRemove });
@@ -283,10 +286,17 @@ namespace AudioStreamerControls.UserControls.Presets
             {
                 listBoxPresets.Items.Add(preset);
             }
+            modified = false;
         }
 
+        /// <summary>Saves the list when it was changed here, so that a list saved elsewhere since it was loaded stays.</summary>
         public void SaveAudioPresets()
         {
+            if (!modified)
+            {
+                return;
+            }
+            modified = false;
             StringCollection presets = new StringCollection();
             presets.AddRange(listBoxPresets.Items.Cast<string>().ToArray());
             AudioStreamerLibrary.DataManager.Instance.SettingAudioPresets = presets;
@@ -332,15 +342,47 @@ namespace AudioStreamerControls.UserControls.Network
             get { return deviceManager; }
             set
             {
-                deviceManager = value;
-                showing = true;
-                dataGridViewGroups.Rows.Clear();
-                foreach (MulticastEndPoint endPoint in multicaster?.MulticastEndPoints ?? new List<MulticastEndPoint>())
+                if (multicaster != null)
                 {
-                    dataGridViewGroups.Rows.Add(endPoint.Address, endPoint.Port.ToString(CultureInfo.InvariantCulture), endPoint.Enabled);
+                    multicaster.PropertyChanged -= multicaster_PropertyChanged;
                 }
-                showing = false;
+                deviceManager = value;
+                if (multicaster != null)
+                {
+                    multicaster.PropertyChanged += multicaster_PropertyChanged;
+                }
+                showGroups();
             }
+        }
+
+        /// <summary>Shows the multicaster's groups as they are now.</summary>
+        private void showGroups()
+        {
+            showing = true;
+            dataGridViewGroups.Rows.Clear();
+            foreach (MulticastEndPoint endPoint in multicaster?.MulticastEndPoints ?? new List<MulticastEndPoint>())
+            {
+                dataGridViewGroups.Rows.Add(endPoint.Address, endPoint.Port.ToString(CultureInfo.InvariantCulture), endPoint.Enabled);
+            }
+            showing = false;
+        }
+
+        private void multicaster_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "MulticastSocketList")
+            {
+                showGroups();
+            }
+        }
+
+        /// <summary>A disposed table no longer follows the multicaster (which outlives the window).</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                DeviceManager = null;
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>Takes the complete, valid rows over as the multicaster's groups.</summary>

@@ -193,6 +193,18 @@ namespace AudioStreamerLibrary.Devices
     /// <summary>The multicast groups audio is streamed to: "address", "port", "enabled" triples in SettingMulticastList.</summary>
     public class MulticastAudioStreamDevice : NetworkDevice
     {
+        private readonly Func<IEnumerable<IAudioStreamerDevice>> streamers;
+
+        public MulticastAudioStreamDevice() : this(Enumerable.Empty<IAudioStreamerDevice>)
+        {
+        }
+
+        /// <param name="streamers">The streamers of the group whose audio is streamed to the groups.</param>
+        internal MulticastAudioStreamDevice(Func<IEnumerable<IAudioStreamerDevice>> streamers)
+        {
+            this.streamers = streamers;
+        }
+
         public List<MulticastEndPoint> MulticastEndPoints { get; } = new List<MulticastEndPoint>();
 
         public int InitializeProperties(StringCollection list, int index)
@@ -212,6 +224,7 @@ namespace AudioStreamerLibrary.Devices
         public void LoadMulticastList()
         {
             InitializeProperties(DataManager.Instance.SettingMulticastList ?? new StringCollection(), 0);
+            OnPropertyChanged("MulticastSocketList");
         }
 
         public void SaveMulticastList()
@@ -237,9 +250,13 @@ namespace AudioStreamerLibrary.Devices
             OnPropertyChanged("AudioStreamState");
         }
 
-        /// <summary>Stops the audio streamed to the groups.</summary>
+        /// <summary>Stops the audio streamed to the groups: the group's streamers stop playing.</summary>
         public void Stop()
         {
+            foreach (IAudioStreamerDevice streamer in streamers().ToList())
+            {
+                streamer.Stop();
+            }
             OnPropertyChanged("AudioStreamState");
         }
 

@@ -178,6 +178,13 @@ namespace CommonControls.Forms
 
         public string HelpMessage { get; set; } = string.Empty;
 
+        /// <summary>A dialog centred on a small owner near the screen's edge is moved onto the screen.</summary>
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            Location = new Point(Math.Max(0, Left), Math.Max(0, Top));
+        }
+
         protected override void OnHelpButtonClicked(CancelEventArgs e)
         {
             base.OnHelpButtonClicked(e);
@@ -208,7 +215,7 @@ namespace CommonControls.Forms
             // The buttons flow in from the right, wherever a derived dialog's designer puts them.
             panel2 = new FlowLayoutPanel { Name = "panel2", Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft, Padding = new Padding(8, 6, 8, 0) };
             pictureBoxImage = new PictureBox { Name = "pictureBoxImage", Size = new Size(32, 32), Location = new Point(8, 8), Image = iconImage(icon) };
-            labelMessage = new Label { Name = "labelMessage", AutoSize = true, Location = new Point(48, 8), MaximumSize = new Size(480, 0), Text = message };
+            labelMessage = new Label { Name = "labelMessage", Location = new Point(48, 8), MaximumSize = new Size(480, 0), Text = message };
             checkBoxShowThisDialog = new CheckBox { Name = "checkBoxShowThisDialog", Text = "Show this dialog again", AutoSize = true, Margin = new Padding(3, 6, 3, 3), Visible = false };
             buttonOK = new Button { Name = "buttonOK", Size = new Size(75, 23), AutoSize = true };
             buttonCancel = new Button { Name = "buttonCancel", Size = new Size(75, 23), AutoSize = true };
@@ -320,11 +327,11 @@ namespace CommonControls.Forms
             CancelButton = buttonCancel.Visible ? buttonCancel : buttonOK;
         }
 
-        /// <summary>Fits the dialog to its message.</summary>
+        /// <summary>Fits the message (wrapped at its maximum width, every line shown) and the dialog to it.</summary>
         public void UpdateSize()
         {
-            Size text = labelMessage.GetPreferredSize(new Size(labelMessage.MaximumSize.Width, 0));
-            ClientSize = new Size(Math.Max(ClientSize.Width, text.Width + 64), Math.Max(48, text.Height + 16) + panel2.Height + 8);
+            labelMessage.Size = TextRenderer.MeasureText(labelMessage.Text, labelMessage.Font, new Size(labelMessage.MaximumSize.Width, int.MaxValue), TextFormatFlags.WordBreak);
+            ClientSize = new Size(Math.Max(ClientSize.Width, labelMessage.Width + 64), Math.Max(48, labelMessage.Height + 16) + panel2.Height + 8);
         }
     }
 
@@ -422,8 +429,9 @@ namespace CommonControls.Forms
         {
             labelIpAddress = new Label { Name = "labelIpAddress", Text = StringResourceManager.Instance.IpAddress, AutoSize = true, Location = new Point(9, 15) };
             textBoxIpAddress = new UserControls.TextBoxIPv4Address { Name = "textBoxIpAddress", Location = new Point(86, 12), Size = new Size(128, 20) };
-            buttonOk = new Button { Name = "buttonOk", Text = StringResourceManager.Instance.OK, Size = new Size(75, 23) };
-            buttonCancel = new Button { Name = "buttonCancel", Text = StringResourceManager.Instance.Cancel, Size = new Size(75, 23), DialogResult = DialogResult.Cancel };
+            // OK and Cancel keep to the bottom, where a derived dialog that hides a part and shrinks expects them.
+            buttonOk = new Button { Name = "buttonOk", Text = StringResourceManager.Instance.OK, Size = new Size(75, 23), Anchor = AnchorStyles.Bottom | AnchorStyles.Left };
+            buttonCancel = new Button { Name = "buttonCancel", Text = StringResourceManager.Instance.Cancel, Size = new Size(75, 23), DialogResult = DialogResult.Cancel, Anchor = AnchorStyles.Bottom | AnchorStyles.Left };
             buttonOk.Click += buttonOk_Click;
             PanelMain.Controls.AddRange(new Control[] { labelIpAddress, textBoxIpAddress, buttonOk, buttonCancel });
             AcceptButton = buttonOk;
@@ -446,6 +454,20 @@ namespace CommonControls.Forms
         {
             UpdateNetworkDevice();
             DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>Only an IPv4 address closes the dialog with OK; else it says so and stays open.</summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            System.Net.IPAddress address;
+            bool ipv4 = IpAddress.Split('.').Length == 4 && System.Net.IPAddress.TryParse(IpAddress, out address)
+                && address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork;
+            if (!e.Cancel && DialogResult == DialogResult.OK && !ipv4)
+            {
+                ShowErrorDialog("Please enter a valid IP address.");
+                e.Cancel = true;
+            }
+            base.OnFormClosing(e);
         }
     }
 

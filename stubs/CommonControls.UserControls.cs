@@ -286,7 +286,7 @@ namespace CommonControls.UserControls.DeviceNavigators
                     deviceManager.DeviceListChanged -= deviceManager_DeviceListChanged;
                     deviceManager.DevicePropertyChanged -= deviceManager_DevicePropertyChanged;
                     deviceManager.SelectedDeviceChanged -= deviceManager_SelectedDeviceChanged;
-                    deviceManager.StateChanged -= deviceManager_DevicePropertyChanged;
+                    deviceManager.StateChanged -= deviceManager_StateChanged;
                     deviceManager.DiscoveryCompleted -= deviceManager_DiscoveryCompleted;
                 }
                 deviceManager = value;
@@ -295,7 +295,8 @@ namespace CommonControls.UserControls.DeviceNavigators
                     deviceManager.DeviceListChanged += deviceManager_DeviceListChanged;
                     deviceManager.DevicePropertyChanged += deviceManager_DevicePropertyChanged;
                     deviceManager.SelectedDeviceChanged += deviceManager_SelectedDeviceChanged;
-                    deviceManager.StateChanged += deviceManager_DevicePropertyChanged;
+                    deviceManager.StateChanged += deviceManager_StateChanged;
+                    buttonConnect.Text = connectText;
                     deviceManager.DiscoveryCompleted += deviceManager_DiscoveryCompleted;
                 }
                 reloadDevices();
@@ -490,6 +491,15 @@ namespace CommonControls.UserControls.DeviceNavigators
         private void deviceManager_SelectedDeviceChanged(object sender, EventArgs e)
         {
             HandleSelectedDeviceChanged();
+        }
+
+        /// <summary>What the Connect button does now: connect, or disconnect while the manager is connected.</summary>
+        private string connectText { get { return deviceManager != null && deviceManager.Connected ? "Disconnect" : "Connect"; } }
+
+        private void deviceManager_StateChanged(object sender, EventArgs e)
+        {
+            ControlState.Text(buttonConnect, connectText);
+            deviceManager_DevicePropertyChanged(sender, e);
         }
 
         private void dataGridViewDeviceList_SelectionChanged(object sender, EventArgs e)

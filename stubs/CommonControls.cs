@@ -209,5 +209,22 @@ namespace CommonControls.Components
             get { return base.Value; }
             set { base.Value = Math.Max(Minimum, Math.Min(Maximum, value)); }
         }
+
+        /// <summary>While read-only, neither the arrows, the keys nor the mouse wheel step the value.</summary>
+        public override void UpButton()
+        {
+            if (!ReadOnly)
+            {
+                base.UpButton();
+            }
+        }
+
+        public override void DownButton()
+        {
+            if (!ReadOnly)
+            {
+                base.DownButton();
+            }
+        }
     }
 }

@@ -557,6 +557,7 @@ namespace CommonLibrary.Automation
         private readonly SynchronizationContext context = SynchronizationContext.Current;
         private readonly Func<string, Guid, AutomationAction> createAction;
         private readonly Action<AutomationAction> execute;
+        private readonly Action<AutomationAction> abort;
         private readonly List<Event> events = new List<Event>();
         private readonly HashSet<string> aborted = new HashSet<string>();
         private Timer pollTimer;
@@ -567,10 +568,12 @@ namespace CommonLibrary.Automation
 
         /// <param name="createAction">Makes the action of a saved event from its kind and device.</param>
         /// <param name="execute">Carries an action out when its event becomes active.</param>
-        public AutomationManager(Func<string, Guid, AutomationAction> createAction, Action<AutomationAction> execute)
+        /// <param name="abort">Stops what an action started when its event is aborted.</param>
+        public AutomationManager(Func<string, Guid, AutomationAction> createAction, Action<AutomationAction> execute, Action<AutomationAction> abort)
         {
             this.createAction = createAction;
             this.execute = execute;
+            this.abort = abort;
             Load();
         }
 
@@ -638,13 +641,15 @@ namespace CommonLibrary.Automation
             }
         }
 
-        /// <summary>Stops every active event; it stays stopped until its trigger goes and comes again.</summary>
+        /// <summary>Stops every active event and what its action started; it stays stopped until its trigger goes and comes again.</summary>
         public void Abort()
         {
-            foreach (Event automationEvent in events.Where(e => e.IsActive))
+            foreach (Event automationEvent in events.Where(e => e.IsActive).ToList())
             {
                 automationEvent.IsActive = false;
                 aborted.Add(automationEvent.Name);
+                abort(automationEvent.Action);
+                EventActiveStateChanged?.Invoke(automationEvent, EventArgs.Empty);
             }
             EventsChanged?.Invoke(this, EventArgs.Empty);
         }

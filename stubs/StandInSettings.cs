@@ -125,8 +125,10 @@ namespace CommonLibrary
                 {
                     continue;
                 }
+                // A default value changed in place (a collection) keeps its old serialized form: serialize its current value.
+                SettingsPropertyValue current = value.UsingDefaultValue ? new SettingsPropertyValue(value.Property) { PropertyValue = value.PropertyValue } : value;
                 settings.Elements("setting").Where(e => (string)e.Attribute("name") == value.Name).Remove();
-                settings.Add(new XElement("setting", new XAttribute("name", value.Name), value.SerializedValue as string ?? string.Empty));
+                settings.Add(new XElement("setting", new XAttribute("name", value.Name), current.SerializedValue as string ?? string.Empty));
             }
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             settings.Save(file);

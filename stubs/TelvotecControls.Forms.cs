@@ -224,7 +224,10 @@ namespace TelvotecControls.Forms
             SpringLabelText = string.Format("Pan {0:0.0}° Tilt {1:0.0}°", coordinates.X, coordinates.Y);
         }
 
-        /// <summary>True (and, when asked, says so) when the manager's connection state forbids the operation.</summary>
+        /// <summary>
+        /// True (and, when asked, says so) when the manager's connection state forbids the operation. An operation that
+        /// needs the manager disconnected asks whether to disconnect now; Yes disconnects and lets it go on.
+        /// </summary>
         protected bool GetDeviceManagerConnectedStatus(bool connectedRequired, string operation, bool showWarning)
         {
             bool connected = deviceManager != null && deviceManager.Connected;
@@ -232,9 +235,19 @@ namespace TelvotecControls.Forms
             {
                 return false;
             }
+            if (showWarning && connected)
+            {
+                if (ShowMessageDialog("Please disconnect before you " + operation + ". Disconnect now?", StringResourceManager.Instance.Warning,
+                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                {
+                    return true;
+                }
+                deviceManager.Close();
+                return false;
+            }
             if (showWarning)
             {
-                ShowErrorDialog("Please " + (connected ? "disconnect" : "connect") + " before you " + operation + ".");
+                ShowErrorDialog("Please connect before you " + operation + ".");
             }
             return true;
         }
@@ -531,6 +544,9 @@ namespace TelvotecControls.Forms
                 UpgradeSettings();
                 Properties.Settings.Default.SettingUpgrade = false;
                 Properties.Settings.Default.Save();
+                // The manager was loaded before the upgrade: it takes the lists the upgrade carried over.
+                deviceManager?.LoadDeviceList();
+                RoutingSchemeManager?.LoadMulticastList();
             }
             LoadDeviceManager();
             LoadSettings();

@@ -954,7 +954,8 @@ namespace TelvotecLibrary.Devices
 
         public TelvotecGroupManager()
         {
-            automationManager = new AutomationManager(createAction, execute);
+            automationManager = new AutomationManager(createAction, execute, action => streamerOf(action)?.Stop());
+            Multicaster = new MulticastAudioStreamDevice(() => DeviceList.OfType<ITelvotecDevice>().Where(d => d.HasAudioStreamer).Select(d => d.AudioStreamer));
             DevicePropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == "AudioStreamState")
@@ -964,7 +965,7 @@ namespace TelvotecLibrary.Devices
             };
         }
 
-        public MulticastAudioStreamDevice Multicaster { get; } = new MulticastAudioStreamDevice();
+        public MulticastAudioStreamDevice Multicaster { get; }
         ICommunicationsDevice IRoutingSchemeManager.Multicaster { get { return Multicaster; } }
         public override AutomationManager AutomationManager { get { return automationManager; } }
 
@@ -1036,6 +1037,13 @@ namespace TelvotecLibrary.Devices
             {
                 device.AudioStreamer.PlayAlertTone();
             }
+        }
+
+        /// <summary>The streamer that an audio-playback action plays on (when its event is aborted), if its device has one.</summary>
+        private IAudioCompositeDevice streamerOf(AutomationAction action)
+        {
+            ITelvotecDevice device = DeviceList.OfType<ITelvotecDevice>().FirstOrDefault(d => d.Guid == action.DeviceGuid);
+            return action is AudioPlaybackAction && device != null && device.HasAudioStreamer ? device.AudioStreamer : null;
         }
 
         public override void Dispose()
