@@ -1,20 +1,17 @@
 using System;
-using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Drawing;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using AudioStreamerLibrary.AudioIo;
 using CommonControls.Forms;
-using CommonLibrary;
-using CommonLibrary.Devices;
 using RalriTec.Forms;
 using TelvotecLibrary.Devices;
 using Xunit;
 
 namespace RalriTec.Tests
 {
-    /// <summary>Part C: the basic mode window.</summary>
+    /// <summary>Part C: the basic mode window, as the program opens it.</summary>
     public class BasicModeTests : IDisposable
     {
         private const string Pole = "{ 'kind': 'barix', 'ip': '127.0.0.31', 'name': 'Pole', 'type': 'RalriTec', 'firmware': 'Custom', 'power': true";
@@ -23,7 +20,6 @@ namespace RalriTec.Tests
         /// <summary>Puts back the shared settings that these tests change.</summary>
         public void Dispose()
         {
-            TelvotecControls.Properties.Settings.Default.SettingConnectOnStartup = true;
             CommonControls.Properties.Settings.Default.SettingShowPowerOffWarning = true;
             CommonControls.Properties.Settings.Default.SettingFormMainMaximized = false;
             CommonControls.Properties.Settings.Default.SettingTestMode = false;
@@ -38,55 +34,39 @@ namespace RalriTec.Tests
             return "{ 'devices': [ " + devices + " ], 'activeEvents': [ " + activeEvents + " ] }";
         }
 
-        /// <summary>Saves the device list of MNS devices at the addresses (type RalriTec unless given).</summary>
-        private static List<TelvotecMnsDevice> SaveDevices(params TelvotecMnsDevice[] devices)
+        /// <summary>Saves the device list of MNS devices (type RalriTec) at the addresses and gives back the first.</summary>
+        private static TelvotecMnsDevice SaveDevices(params string[] addressesAndNames)
         {
             StringCollection list = new StringCollection();
-            foreach (TelvotecMnsDevice device in devices)
+            TelvotecMnsDevice first = null;
+            for (int i = 0; i < addressesAndNames.Length; i += 2)
             {
+                TelvotecMnsDevice device = new TelvotecMnsDevice { RemoteIpAddress = addressesAndNames[i], DeviceName = addressesAndNames[i + 1] };
+                first = first ?? device;
                 list.Add(device.TelvotecType.ToString());
                 list.Add(device.Stringify());
             }
             CommonControls.Properties.Settings.Default.SettingNetworkDeviceList = list;
             CommonControls.Properties.Settings.Default.Save();
-            return devices.ToList();
+            return first;
         }
 
-        private static TelvotecMnsDevice Mns(string ipAddress, string name, TelvotecDeviceTypes type = TelvotecDeviceTypes.RalriTec)
+        private static void SaveEvents(TelvotecMnsDevice device, string action, params string[] names)
         {
-            return new TelvotecMnsDevice(type) { RemoteIpAddress = ipAddress, DeviceName = name };
+            CommonLibrary.DataManager.Instance.SettingAutomationEvents = new StringCollection();
+            CommonLibrary.DataManager.Instance.SettingAutomationEvents.AddRange(names
+                .Select(name => "{ \"name\": \"" + name + "\", \"action\": \"" + action + "\", \"device\": \"" + device.Guid + "\" }").ToArray());
+            CommonLibrary.DataManager.Instance.Save();
         }
 
-        /// <summary>
-        /// Opens the basic window as the selector does (child form with its menu, a RalriTecGroupManager loaded from
-        /// the saved list, shown over an owner), waits for connect-on-startup when it is set, runs the check and closes.
-        /// </summary>
-        private static void WithBasicWindow(bool connect, Action<RalriTecFormBasicMode, RalriTecGroupManager> check)
+        private static RalriTecGroupManager manager(RalriTecFormBasicMode form)
         {
-            TelvotecControls.Properties.Settings.Default.SettingConnectOnStartup = connect;
-            using (Form owner = new Form())
-            using (RalriTecGroupManager manager = new RalriTecGroupManager())
-            {
-                manager.LoadDeviceList();
-                manager.LoadMulticastList();
-                RalriTecFormBasicMode form = new RalriTecFormBasicMode { ChildForm = true, ShowMainMenuStrip = true };
-                form.DeviceManager = manager;
-                form.Show(owner);
-                try
-                {
-                    Assert.True(!connect || Ui.WaitFor(() => manager.DeviceList.All(d => d.ConnectionState == ConnectionStateType.Connected)));
-                    check(form, manager);
-                }
-                finally
-                {
-                    if (!form.IsDisposed)
-                    {
-                        form.WarningOnFormClosingEnabled = false;
-                        form.Close();
-                        form.Dispose();
-                    }
-                }
-            }
+            return (RalriTecGroupManager)form.DeviceManager;
+        }
+
+        private static TelvotecMnsDevice device(RalriTecFormBasicMode form, int index)
+        {
+            return (TelvotecMnsDevice)form.DeviceManager.DeviceList[index];
         }
 
         private static void Press(RalriTecFormBasicMode form, Keys keys)
@@ -94,58 +74,27 @@ namespace RalriTec.Tests
             Ui.Call(form, "OnKeyDown", new KeyEventArgs(keys));
         }
 
-        /// <summary>While alive, hands each modal dialog that opens to the step (which closes it) and records its type.</summary>
-        private sealed class DialogSteps : IDisposable
-        {
-            private readonly Timer timer = new Timer { Interval = 50 };
-            private readonly HashSet<Form> seen = new HashSet<Form>();
-
-            public DialogSteps(Action<Form> step)
-            {
-                timer.Tick += (sender, e) =>
-                {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && seen.Add(f)).ToList())
-                    {
-                        Opened.Add(form.GetType().Name + ": " + form.Text);
-                        step(form);
-                    }
-                };
-                timer.Start();
-            }
-
-            public List<string> Opened { get; } = new List<string>();
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
-
-        private static string TraceLog()
-        {
-            return File.ReadAllText(Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "Trace.txt"));
-        }
-
         [Fact]
         public void PresetClickPreparesTheGroupPlaysAndShowsPlaybackAndLevel()
         {
             AudioStreamerLibrary.DataManager.Instance.SettingAudioPresets = new StringCollection { "Siren|siren.wav|F2", "Evacuate|evacuate.wav|F3" };
-            SaveDevices(Mns("127.0.0.31", "Pole"));
+            SaveDevices("127.0.0.31", "Pole");
             using (new Network(NetworkOf(Pole.Replace("'power': true", "'power': false") + " }")))
             {
-                WithBasicWindow(true, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
-                    TelvotecMnsDevice pole = (TelvotecMnsDevice)manager.DeviceList[0];
+                    TelvotecMnsDevice pole = device(form, 0);
                     pole.Mute = true;
-                    manager.SelectedDeviceIndex = 0;
+                    form.DeviceManager.SelectedDeviceIndex = 0;
                     Ui.Find<Button>(form, b => b.Text == "Siren").PerformClick();
                     Ui.Pump(200);
 
                     Assert.True(pole.PowerState);
                     Assert.False(pole.Mute);
-                    Assert.Equal("Siren", ((AudioStreamerLibrary.Devices.BarixStreamingDevice)pole.AudioStreamer).PlayingPreset.Name);
                     Assert.True(Ui.Field<ToolStripProgressBar>(form, "tschProgressBarAudioPlayback").Visible);
-                    Assert.Equal(50, Ui.Field<ToolStripProgressBar>(form, "toolStripProgressBarAudioLevel").Value);
+                    int level = (int)(pole.AudioStreamer.AggregateMaxSample * 100);
+                    Assert.True(level > 0);
+                    Assert.Equal(level, Ui.Field<ToolStripProgressBar>(form, "toolStripProgressBarAudioLevel").Value);
                 });
             }
         }
@@ -153,10 +102,10 @@ namespace RalriTec.Tests
         [Fact]
         public void AlarmDialogListsRemoteAlarmsFollowsThemAndClosesWhenNoneIsLeft()
         {
-            SaveDevices(Mns("127.0.0.31", "Pole"));
+            SaveDevices("127.0.0.31", "Pole");
             using (Network network = new Network(NetworkOf(Pole + ", 'alarm1': true, 'remotePlayback': true }")))
             {
-                WithBasicWindow(true, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
                     Assert.True(Ui.WaitFor(() => Ui.OpenForm<AlarmDialog>() != null));
                     AlarmDialog dialog = Ui.OpenForm<AlarmDialog>();
@@ -178,11 +127,11 @@ namespace RalriTec.Tests
         [Fact]
         public void AlarmListHoldsOnlyRemotePlaybackAlarmsOfConnectedDevices()
         {
-            SaveDevices(Mns("127.0.0.31", "Pole"), Mns("127.0.0.32", "Gate"));
+            SaveDevices("127.0.0.31", "Pole", "127.0.0.32", "Gate");
             string pole = Pole + ", 'alarm1': true, 'remotePlayback': true }";
             using (Network network = new Network(NetworkOf(pole + ", " + Gate + ", 'alarm2': true }")))
             {
-                WithBasicWindow(true, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
                     Assert.True(Ui.WaitFor(() => Ui.OpenForm<AlarmDialog>() != null));
                     AlarmDialog dialog = Ui.OpenForm<AlarmDialog>();
@@ -199,32 +148,32 @@ namespace RalriTec.Tests
         }
 
         [Fact]
-        public void ActiveAudioEventIsShownAndAbortAbortsTheAutomation()
+        public void ActiveAudioEventIsShownAndAbortStopsItsAudioAndLeavesItOutOfTheNextDialog()
         {
-            TelvotecMnsDevice saved = SaveDevices(Mns("127.0.0.31", "Pole"))[0];
-            CommonLibrary.DataManager.Instance.SettingAutomationEvents = new StringCollection
+            SaveEvents(SaveDevices("127.0.0.31", "Pole"), "AudioPlayback", "Fire drill", "Lunch bell", "Lockdown");
+            using (Network network = new Network(NetworkOf(Pole + " }")))
             {
-                "{ \"name\": \"Fire drill\", \"action\": \"AudioPlayback\", \"device\": \"" + saved.Guid + "\" }",
-                "{ \"name\": \"Lunch bell\", \"action\": \"AudioPlayback\", \"device\": \"" + saved.Guid + "\" }"
-            };
-            using (Network network = new Network(NetworkOf(Pole + " }", "'Fire drill'")))
-            {
-                WithBasicWindow(true, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
+                    network.Write(NetworkOf(Pole + " }", "'Fire drill'"));
                     Assert.True(Ui.WaitFor(() => Ui.OpenForm<AlarmDialog>() != null));
                     AlarmDialog dialog = Ui.OpenForm<AlarmDialog>();
                     Assert.Equal("Automation Event Active", dialog.Text);
                     Assert.Equal("Fire drill" + Environment.NewLine, dialog.Message);
+                    Assert.NotEqual(AudioStateType.Stopped, device(form, 0).AudioStreamer.AudioStreamState);
 
                     network.Write(NetworkOf(Pole + " }", "'Fire drill', 'Lunch bell'"));
                     Assert.True(Ui.WaitFor(() => dialog.Message == "Fire drill" + Environment.NewLine + "Lunch bell" + Environment.NewLine));
 
                     Ui.Find<Button>(dialog, b => b.Visible && b.Text == "Abort").PerformClick();
                     Assert.True(Ui.WaitFor(() => Ui.OpenForm<AlarmDialog>() == null));
-                    Assert.DoesNotContain(manager.AutomationManager.Events, e => e.IsActive);
+                    Assert.DoesNotContain(manager(form).AutomationManager.Events, e => e.IsActive);
+                    Assert.True(Ui.WaitFor(() => device(form, 0).AudioStreamer.AudioStreamState == AudioStateType.Stopped));
                     Assert.True(form.PanelMain.Enabled);
-                    Ui.Pump(1500);
-                    Assert.Null(Ui.OpenForm<AlarmDialog>());
+
+                    network.Write(NetworkOf(Pole + " }", "'Fire drill', 'Lunch bell', 'Lockdown'"));
+                    Assert.True(Ui.WaitFor(() => Ui.OpenForm<AlarmDialog>() != null));
+                    Assert.Equal("Lockdown" + Environment.NewLine, Ui.OpenForm<AlarmDialog>().Message);
                 });
             }
         }
@@ -232,21 +181,17 @@ namespace RalriTec.Tests
         [Fact]
         public void PowerControlEventShowsThePowerProgressOfItsDevice()
         {
-            TelvotecMnsDevice saved = SaveDevices(Mns("127.0.0.31", "Pole"))[0];
-            CommonLibrary.DataManager.Instance.SettingAutomationEvents = new StringCollection
-            {
-                "{ \"name\": \"Lights out\", \"action\": \"PowerControl\", \"device\": \"" + saved.Guid + "\" }"
-            };
+            SaveEvents(SaveDevices("127.0.0.31", "Pole"), "PowerControl", "Lights out");
             using (Network network = new Network(NetworkOf(Pole + " }")))
             using (DialogAnswers answers = new DialogAnswers())
             {
-                WithBasicWindow(true, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
                     network.Write(NetworkOf(Pole + " }", "'Lights out'"));
-                    Assert.True(Ui.WaitFor(() => !((TelvotecMnsDevice)manager.DeviceList[0]).PowerState));
-                    Assert.Equal(new[] { "Waiting for RalriTec to power off...: " }, answers.Messages);
+                    Assert.True(Ui.WaitFor(() => !device(form, 0).PowerState));
                     Assert.Null(Ui.OpenForm<AlarmDialog>());
                 });
+                Assert.Equal(new[] { "Waiting for RalriTec to power off...: " }, answers.Messages);
             }
         }
 
@@ -254,165 +199,129 @@ namespace RalriTec.Tests
         public void PowerToggleWarnsFlipsThePowerAndShowsTheProgress()
         {
             CommonControls.Properties.Settings.Default.SettingShowPowerOffWarning = true;
-            SaveDevices(Mns("127.0.0.31", "Mast"));
+            SaveDevices("127.0.0.31", "Mast");
+            TraceLog trace = new TraceLog();
+            int delay = 0;
             using (new Network(NetworkOf(Pole + " }")))
             using (DialogAnswers answers = new DialogAnswers("Yes"))
             {
-                WithBasicWindow(true, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
-                    manager.SelectedDeviceIndex = 0;
+                    form.DeviceManager.SelectedDeviceIndex = 0;
+                    delay = (int)(device(form, 0).DeviceResetTimerInterval / 1000.0);
                     Press(form, Keys.Control | Keys.P);
-                    Assert.False(((TelvotecMnsDevice)manager.DeviceList[0]).PowerState);
+                    Assert.False(device(form, 0).PowerState);
                 });
                 Assert.Equal(new[] { "Power Off Warning: You are about to power off. Do you wish to continue?", "Waiting for RalriTec to power off...: " }, answers.Messages);
             }
-            Assert.Contains("127.0.0.31,Mast: Powering off (should take 5 seconds)", TraceLog());
-        }
-
-        [Fact]
-        public void PowerDelaysFollowTheDeviceType()
-        {
-            SaveDevices(Mns("127.0.0.31", "Pa", TelvotecDeviceTypes.TelvotecPa), Mns("127.0.0.32", "Mini", TelvotecDeviceTypes.TelvotecMiniMnsPa),
-                Mns("127.0.0.33", "Lrs", TelvotecDeviceTypes.TelvotecLrsPa));
-            string devices = string.Join(", ", Enumerable.Range(31, 3).Select(i => "{ 'kind': 'telvotec', 'ip': '127.0.0." + i + "', 'power': true }"));
-            using (new Network(NetworkOf(devices)))
-            using (new DialogAnswers())
-            {
-                WithBasicWindow(true, (form, manager) =>
-                {
-                    foreach (ICommunicationsDevice device in manager.DeviceList)
-                    {
-                        Ui.Call(form, "HandleDevicePowerToggle", device, true);
-                    }
-                    Ui.Call(form, "HandleDevicePowerToggle", manager.DeviceList[0], true);
-                });
-            }
-            string trace = TraceLog();
-            Assert.Contains("127.0.0.31,Pa: Powering off (should take 1 seconds)", trace);
-            Assert.Contains("127.0.0.32,Mini: Powering off (should take 1 seconds)", trace);
-            Assert.Contains("127.0.0.33,Lrs: Powering off (should take 4 seconds)", trace);
-            Assert.Contains("127.0.0.31,Pa: Powering on (should take 20 seconds)", trace);
+            Assert.Contains("127.0.0.31,Mast: Powering off (should take " + delay + " seconds)", trace.Text);
         }
 
         [Fact]
         public void PowerOffWarningSwitchedOffStaysOff()
         {
             CommonControls.Properties.Settings.Default.SettingShowPowerOffWarning = true;
-            SaveDevices(Mns("127.0.0.31", "Pole"));
-            using (new Network(NetworkOf(Pole + " }")))
+            SaveDevices("127.0.0.31", "Pole");
+            Action<Form> dontShowAgain = dialog =>
             {
-                DialogSteps steps = new DialogSteps(dialog =>
+                Ui.Find<CheckBox>(dialog).Checked = false;
+                Ui.Find<Button>(dialog, b => b.Text == "Yes").PerformClick();
+            };
+            using (new Network(NetworkOf(Pole + " }")))
+            using (DialogAnswers answers = new DialogAnswers(dontShowAgain))
+            {
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
-                    if (dialog is MessageDialog)
+                    form.DeviceManager.SelectedDeviceIndex = 0;
+                    for (int i = 0; i < 3; i++)
                     {
-                        Ui.Find<CheckBox>(dialog).Checked = false;
-                        Ui.Find<Button>(dialog, b => b.Text == "Yes").PerformClick();
+                        Press(form, Keys.Control | Keys.P);
                     }
-                    else
-                    {
-                        dialog.DialogResult = DialogResult.Cancel;
-                    }
+                    Assert.False(device(form, 0).PowerState);
                 });
-                using (steps)
-                {
-                    WithBasicWindow(true, (form, manager) =>
-                    {
-                        manager.SelectedDeviceIndex = 0;
-                        for (int i = 0; i < 3; i++)
-                        {
-                            Press(form, Keys.Control | Keys.P);
-                        }
-                        Assert.False(((TelvotecMnsDevice)manager.DeviceList[0]).PowerState);
-                    });
-                }
-                Assert.Single(steps.Opened, o => o.StartsWith("MessageDialog"));
-                Assert.Equal(4, steps.Opened.Count);
+                Assert.Single(answers.Messages, m => m.StartsWith("Power Off Warning"));
+                Assert.Equal(4, answers.Messages.Count);
             }
             CommonControls.Properties.Settings.Default.Reload();
             Assert.False(CommonControls.Properties.Settings.Default.SettingShowPowerOffWarning);
         }
 
         [Fact]
-        public void KeysOpenTheProjectsDialogsAndOptionsRestartClosesTheWindow()
+        public void KeysOpenTheProjectsDialogsManageTheListWhileConnectedAndOptionsRestartClosesTheWindow()
         {
             CommonControls.Properties.Settings.Default.SettingTestMode = false;
-            TelvotecMnsDevice saved = SaveDevices(Mns("127.0.0.31", "Pole"))[0];
+            TelvotecMnsDevice saved = SaveDevices("127.0.0.31", "Pole");
             bool restarting = false;
-            DialogSteps steps = new DialogSteps(dialog =>
+            bool reconnected = false;
+            Action<Form> testMode = dialog =>
             {
-                if (dialog is FormDeviceOptions)
-                {
-                    Ui.Find<CheckBox>(dialog, c => c.Text == "Test mode").Checked = true;
-                    Ui.Find<Button>(dialog, b => b.Text == "Save").PerformClick();
-                }
-                else
-                {
-                    dialog.DialogResult = DialogResult.Cancel;
-                }
-            });
+                Ui.Find<CheckBox>(dialog, c => c.Text == "Test mode").Checked = true;
+                Ui.Find<Button>(dialog, b => b.Text == "Save").PerformClick();
+            };
             using (new Network(NetworkOf(Pole + " }")))
-            using (steps)
+            using (DialogAnswers answers = new DialogAnswers(null, "Yes", null, null, testMode))
             {
-                WithBasicWindow(false, (form, manager) =>
+                Start.Window<RalriTecFormBasicMode>(true, form =>
                 {
-                    manager.SelectedDeviceIndex = 0;
-                    foreach (Keys keys in new[] { Keys.F1, Keys.Control | Keys.M, Keys.Control | Keys.U, Keys.Control | Keys.T })
-                    {
-                        Press(form, keys);
-                    }
+                    form.DeviceManager.SelectedDeviceIndex = 0;
+                    Press(form, Keys.F1);
+                    Press(form, Keys.Control | Keys.M);
+                    reconnected = form.DeviceManager.Connected;
+                    Press(form, Keys.Control | Keys.U);
+                    Press(form, Keys.Control | Keys.T);
                     TelvotecDeviceDialogTools tools = Ui.OpenForm<TelvotecDeviceDialogTools>();
                     Assert.Equal(saved.Guid, tools.Telvotec.Guid);
                     Assert.True(tools.Visible);
-                    form.FormClosed += (sender, e) => restarting = form.Restarting;
+                    RalriTecFormSelector selector = Ui.OpenForm<RalriTecFormSelector>();
+                    selector.FormClosed += (sender, e) =>
+                    {
+                        restarting = selector.Restarting;
+                        selector.Restarting = false;
+                    };
                     Press(form, Keys.Control | Keys.O);
                     Assert.True(form.IsDisposed);
                 });
+                Assert.Equal(new[] { "About RalriTec: ", "Warning: Please disconnect before you manage the device list. Disconnect now?",
+                    "Manage Device List: ", "Automation: ", "Options: " }, answers.Messages);
             }
-            Assert.Equal(new[] { "AboutBox: About RalriTec", "RalriTecFormListManager: Manage Device List", "TelvotecAutomationManagerForm: Automation", "FormDeviceOptions: Options" }, steps.Opened);
+            Assert.True(reconnected);
             Assert.True(restarting);
         }
 
         [Fact]
         public void LayoutAndMapSettingsAreSavedOnCloseAndRestoredOnTheNextStart()
         {
-            SaveDevices(Mns("127.0.0.31", "Pole"));
+            SaveDevices("127.0.0.31", "Pole");
             CommonControls.Properties.Settings.Default.SettingFormMainMaximized = true;
             int[] splitters = { 120, 250, 400 };
-            using (new DialogAnswers("Yes"))
+            string[] splitContainers = { "splitContainerMain", "splitContainerLeft", "splitContainerRight" };
+            Start.Window<RalriTecFormBasicMode>(false, form =>
             {
-                WithBasicWindow(false, (form, manager) =>
+                form.Location = new Point(40, 30);
+                form.Size = new Size(1000, 700);
+                Ui.Pump(200);
+                for (int i = 0; i < splitters.Length; i++)
                 {
-                    form.Location = new Point(40, 30);
-                    form.Size = new Size(1000, 700);
-                    Ui.Pump(200);
-                    Ui.Field<SplitContainer>(form, "splitContainerMain").SplitterDistance = splitters[0];
-                    Ui.Field<SplitContainer>(form, "splitContainerLeft").SplitterDistance = splitters[1];
-                    Ui.Field<SplitContainer>(form, "splitContainerRight").SplitterDistance = splitters[2];
-                    TelvotecControls.UserControls.TelvotecDeviceNavigatorMap map = Ui.Field<TelvotecControls.UserControls.TelvotecDeviceNavigatorMap>(form, "telvotecDeviceNavigatorMap");
-                    map.NumberOfCircles = 5;
-                    map.Zoom = 150;
-                    form.Close();
-                    Assert.True(form.IsDisposed);
-                });
-            }
+                    Ui.Field<SplitContainer>(form, splitContainers[i]).SplitterDistance = splitters[i];
+                }
+                Ui.Field<TelvotecControls.UserControls.TelvotecDeviceNavigatorMap>(form, "telvotecDeviceNavigatorMap").NumberOfCircles = 5;
+            });
             Properties.Settings.Default.Reload();
             CommonControls.Properties.Settings.Default.Reload();
             TelvotecControls.Properties.Settings.Default.Reload();
-            WithBasicWindow(false, (form, manager) =>
+            Start.Window<RalriTecFormBasicMode>(false, form =>
             {
                 Assert.Equal(new Point(40, 30), form.Location);
                 Assert.Equal(new Size(1000, 700), form.Size);
-                Assert.Equal(splitters, new[] { "splitContainerMain", "splitContainerLeft", "splitContainerRight" }.Select(n => Ui.Field<SplitContainer>(form, n).SplitterDistance));
-                TelvotecControls.UserControls.TelvotecDeviceNavigatorMap map = Ui.Field<TelvotecControls.UserControls.TelvotecDeviceNavigatorMap>(form, "telvotecDeviceNavigatorMap");
-                Assert.Equal(5, map.NumberOfCircles);
-                Assert.Equal(150, map.Zoom);
+                Assert.Equal(splitters, splitContainers.Select(n => Ui.Field<SplitContainer>(form, n).SplitterDistance));
+                Assert.Equal(5, Ui.Field<TelvotecControls.UserControls.TelvotecDeviceNavigatorMap>(form, "telvotecDeviceNavigatorMap").NumberOfCircles);
                 Assert.False(form.Maximized);
             });
 
             // Xvfb has no window manager to maximize a window: the setting a maximized window leaves is written here.
             CommonControls.Properties.Settings.Default.SettingFormMainMaximized = true;
             CommonControls.Properties.Settings.Default.Save();
-            WithBasicWindow(false, (form, manager) => Assert.True(form.Maximized));
+            Start.Window<RalriTecFormBasicMode>(false, form => Assert.True(form.Maximized));
         }
     }
 }

@@ -4,9 +4,14 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using CommonControls.Forms;
+using CommonLibrary;
+using RalriTec.Forms;
+using TelvotecControls.Forms;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -97,16 +102,21 @@ namespace RalriTec.Tests
         }
     }
 
-    /// <summary>Answers the program's dialogs as they open: records each and presses its button with the given text.</summary>
+    /// <summary>
+    /// Answers the modal dialogs that open from now on, in turn: a button text presses that button, an action acts on the
+    /// dialog, and with no answer left the dialog is cancelled. Records "caption: message" of each.
+    /// </summary>
     internal sealed class DialogAnswers : IDisposable
     {
         private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
-        private readonly Queue<string> answers;
+        private readonly Queue<object> answers;
         private readonly HashSet<Form> answered = new HashSet<Form>();
+        private Exception failure;
 
-        public DialogAnswers(params string[] buttonTexts)
+        public DialogAnswers(params object[] answers)
         {
-            answers = new Queue<string>(buttonTexts);
+            this.answers = new Queue<object>(answers);
+            answered.UnionWith(Application.OpenForms.Cast<Form>());
             timer.Tick += timer_Tick;
             timer.Start();
         }
@@ -124,14 +134,26 @@ namespace RalriTec.Tests
                 answered.Add(form);
                 MessageDialog message = form as MessageDialog;
                 Messages.Add(form.Text + ": " + (message != null ? message.Message : string.Empty));
-                string answer = answers.Count > 0 ? answers.Dequeue() : null;
-                Button button = answer == null ? null : Ui.Find<Button>(form, b => b.Visible && b.Text == answer);
-                if (button != null)
+                object answer = answers.Count > 0 ? answers.Dequeue() : null;
+                Button button = answer is string ? Ui.Find<Button>(form, b => b.Visible && b.Text == (string)answer) : null;
+                try
                 {
-                    button.PerformClick();
+                    if (answer is Action<Form>)
+                    {
+                        ((Action<Form>)answer)(form);
+                    }
+                    else if (button != null)
+                    {
+                        button.PerformClick();
+                    }
+                    else
+                    {
+                        form.DialogResult = DialogResult.Cancel;
+                    }
                 }
-                else
+                catch (Exception exception)
                 {
+                    failure = failure ?? exception;
                     form.DialogResult = DialogResult.Cancel;
                 }
             }
@@ -140,6 +162,152 @@ namespace RalriTec.Tests
         public void Dispose()
         {
             timer.Dispose();
+            if (failure != null)
+            {
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            }
+        }
+    }
+
+    /// <summary>While alive, acts once on the first visible form of the type that opens; a failure closes it and is thrown on Dispose.</summary>
+    internal sealed class When<T> : IDisposable where T : Form
+    {
+        private readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+        private Exception failure;
+
+        public When(Action<T> act)
+        {
+            timer.Tick += (sender, e) =>
+            {
+                T form = Ui.OpenForm<T>();
+                if (form == null || !form.Visible)
+                {
+                    return;
+                }
+                timer.Stop();
+                try
+                {
+                    act(form);
+                }
+                catch (Exception exception)
+                {
+                    failure = exception;
+                    form.Close();
+                }
+            };
+            timer.Start();
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+            if (failure != null)
+            {
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            }
+        }
+    }
+
+    /// <summary>Starts the program as its users do and reaches the window that the selector opens.</summary>
+    internal static class Start
+    {
+        private static bool mainRan;
+
+        /// <summary>
+        /// Runs the selector as Program.Main does, with Program.Main itself the first time (a second Main in one process
+        /// meets Main's own single-instance mutex); the step runs on a timer until it returns true.
+        /// </summary>
+        internal static void Program(Func<bool> step)
+        {
+            SynchronizationContext context = SynchronizationContext.Current;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            Stopwatch watch = Stopwatch.StartNew();
+            Exception failure = null;
+            timer.Tick += (sender, e) =>
+            {
+                timer.Stop();
+                try
+                {
+                    if (watch.ElapsedMilliseconds > 30000)
+                    {
+                        throw new TimeoutException("The program did not reach the expected state.");
+                    }
+                    if (!step())
+                    {
+                        timer.Start();
+                    }
+                }
+                catch (Exception exception)
+                {
+                    failure = exception;
+                    Application.ExitThread();
+                }
+            };
+            timer.Start();
+            if (!mainRan)
+            {
+                mainRan = true;
+                typeof(RalriTecFormSelector).Assembly.GetType("RalriTec.Program")
+                    .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] });
+            }
+            else
+            {
+                Application.Run(new RalriTecFormSelector());
+            }
+            timer.Dispose();
+            SynchronizationContext.SetSynchronizationContext(context);
+            if (failure != null)
+            {
+                ExceptionDispatchInfo.Capture(failure).Throw();
+            }
+        }
+
+        /// <summary>
+        /// Starts the program in the mode of the window (basic or advanced) with connect-on-startup as given, runs the test
+        /// on the window that the selector opened once no device is still connecting, then closes it, which ends the program.
+        /// </summary>
+        internal static void Window<T>(bool connect, Action<T> test) where T : TelvotecDeviceFormMain
+        {
+            Properties.Settings.Default.SettingBasicMode = typeof(T) == typeof(RalriTecFormBasicMode);
+            Properties.Settings.Default.Save();
+            TelvotecControls.Properties.Settings.Default.SettingConnectOnStartup = connect;
+            TelvotecControls.Properties.Settings.Default.Save();
+            Program(() =>
+            {
+                T window = Ui.OpenForm<T>();
+                if (window == null || !window.Visible)
+                {
+                    return false;
+                }
+                Ui.WaitFor(() => window.DeviceManager.DeviceList.All(d => d.ConnectionState != CommonLibrary.Devices.ConnectionStateType.Connecting));
+                test(window);
+                if (!window.IsDisposed)
+                {
+                    window.WarningOnFormClosingEnabled = false;
+                    window.Close();
+                }
+                return true;
+            });
+            Assert.Null(Ui.OpenForm<RalriTecFormSelector>());
+        }
+    }
+
+    /// <summary>What the program writes to the trace log from the moment this is made.</summary>
+    internal sealed class TraceLog
+    {
+        private static readonly string file = Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "Trace.txt");
+        private readonly long start = File.Exists(file) ? new FileInfo(file).Length : 0;
+
+        public string Text
+        {
+            get
+            {
+                using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+                {
+                    stream.Seek(start, SeekOrigin.Begin);
+                    return new StreamReader(stream).ReadToEnd();
+                }
+            }
         }
     }
 

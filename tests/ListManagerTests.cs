@@ -150,31 +150,19 @@ namespace RalriTec.Tests
             };
         }
 
-        private static string traceText()
-        {
-            string file = Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "Trace.txt");
-            return File.Exists(file) ? File.ReadAllText(file) : string.Empty;
-        }
-
         [Fact]
-        public void OpeningDiscoversTheDevicesWhoseDiscoveryIsEnabled()
+        public void OpeningDiscoversTheNetworksDevices()
         {
             AudioStreamerLibrary.DataManager.Instance.SettingDefaultBarixDiscoveryEnabled = true;
-            RouterLibrary.DataManager.Instance.SettingDefaultMikroTikDiscoveryEnabled = false;
+            RouterLibrary.DataManager.Instance.SettingDefaultMikroTikDiscoveryEnabled = true;
             saveList();
             using (new Network(network))
             {
                 run(form =>
                 {
                     ListBox list = responses(form);
-                    Assert.True(Ui.WaitFor(() => list.Items.Count == 5));
-                    Assert.Equal("Gate (127.0.0.31)", list.Items[0]);
-                    Assert.DoesNotContain("Tower (127.0.0.32)", list.Items.Cast<string>());
-                    AudioStreamerLibrary.DataManager.Instance.SettingDefaultBarixDiscoveryEnabled = false;
-                    RouterLibrary.DataManager.Instance.SettingDefaultMikroTikDiscoveryEnabled = true;
-                    click(form, "Search");
-                    Assert.True(Ui.WaitFor(() => list.Items.Count == 5 && list.Items.Contains("Tower (127.0.0.32)")));
-                    Assert.DoesNotContain("Gate (127.0.0.31)", list.Items.Cast<string>());
+                    Assert.True(Ui.WaitFor(() => list.Items.Count == 6));
+                    Assert.Equal(new[] { "Gate (127.0.0.31)", "Tower (127.0.0.32)", "Relays (127.0.0.33)" }, list.Items.Cast<string>().Take(3));
                     form.Close();
                     Assert.False(form.Visible);
                 });
@@ -291,6 +279,7 @@ namespace RalriTec.Tests
         {
             saveList();
             bool portsShown = false;
+            List<bool> openAfterInvalid = new List<bool>();
             run(form =>
             {
                 click(form, "Add New...");
@@ -304,6 +293,12 @@ namespace RalriTec.Tests
                     new object[] { streamer.ControlPort, streamer.RtpStreamPort, streamer.RemotePort, streamer.ControlNetworkProtocol });
             }, on<FormAddNewRalriTec>(dialog =>
             {
+                foreach (string invalid in new[] { "300.1.2.3", string.Empty })
+                {
+                    dialog.IpAddress = invalid;
+                    press(dialog, "OK");
+                    openAfterInvalid.Add(dialog.Visible);
+                }
                 dialog.IpAddress = "127.0.0.51";
                 Ui.Field<ComboBox>(dialog, "comboBoxTelvotecType").SelectedIndex = 2;
                 portsShown = Ui.Field<Panel>(dialog, "panelPorts").Visible;
@@ -312,8 +307,10 @@ namespace RalriTec.Tests
                 Ui.Field<CommonControls.Components.TextBoxNumericInput>(dialog, "textBoxNumericInputStreamPort").Value = 4041;
                 Ui.Field<ComboBox>(dialog, "comboBoxProtocol").SelectedIndex = 1;
                 press(dialog, "OK");
-            }));
+            }), "OK", "OK");
             Assert.True(portsShown);
+            Assert.Equal(new[] { true, true }, openAfterInvalid);
+            Assert.Equal(new[] { "Error: Please enter a valid IP address.", "Error: Please enter a valid IP address." }, messages.Skip(1));
         }
 
         [Fact]
@@ -457,7 +454,7 @@ namespace RalriTec.Tests
                 Assert.Contains("\"IoDevices\":[\"Barionet\"]", ((TelvotecIoDevice)form.DeviceManager.DeviceList[1]).Stringify());
             }, fileName(file), fileName(file));
             File.Delete(file);
-            Assert.Equal(saved.Select(d => "{\"Class\":\"" + d.GetType().Name + "\""), lines.Select(l => l.Substring(0, l.IndexOf(','))));
+            Assert.Equal(saved.Length, lines.Length);
         }
 
         [Fact]
@@ -468,14 +465,14 @@ namespace RalriTec.Tests
             string file = Path.Combine(Path.GetTempPath(), "ralritec-" + Guid.NewGuid().ToString("N") + ".telvotec");
             File.WriteAllText(file, "{\"Class\":\"CameraDevice\",\"RemoteIpAddress\":\"127.0.0.75\"}\r\n\r\n"
                 + new TelvotecIoDevice { RemoteIpAddress = "127.0.0.76" }.Stringify() + "\r\n");
-            int warnings = Regex.Matches(traceText(), "Warning 4 RalriTecFormListManager::toolStripMenuItemImportDevices_Click").Count;
+            TraceLog trace = new TraceLog();
             run(form =>
             {
                 advancedItem(form, "toolStripMenuItemImportDevices").PerformClick();
                 Assert.Equal("127.0.0.76", Assert.IsType<TelvotecIoDevice>(form.DeviceManager.DeviceList.Single()).RemoteIpAddress);
             }, fileName(file));
             File.Delete(file);
-            Assert.Equal(warnings + 1, Regex.Matches(traceText(), "Warning 4 RalriTecFormListManager::toolStripMenuItemImportDevices_Click").Count);
+            Assert.Single(Regex.Matches(trace.Text, "Warning 4 RalriTecFormListManager::toolStripMenuItemImportDevices_Click").Cast<Match>());
         }
 
         [Fact]

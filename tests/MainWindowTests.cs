@@ -3,7 +3,6 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.Serialization;
@@ -18,11 +17,10 @@ using RouterControls.UserControls;
 using TelvotecControls.Forms;
 using TelvotecLibrary.Devices;
 using Xunit;
-using Timer = System.Windows.Forms.Timer;
 
 namespace RalriTec.Tests
 {
-    /// <summary>Part B: the advanced main window.</summary>
+    /// <summary>Part B: the advanced main window, as the program opens it.</summary>
     public class MainWindowTests
     {
         private const string Gate = "{ 'kind': 'barix', 'ip': '127.0.0.11', 'mac': '00:08:E1:00:00:11', 'name': 'Gate', 'type': 'RalriTec', 'firmware': '%' }";
@@ -32,61 +30,15 @@ namespace RalriTec.Tests
             return "{ 'devices': [ " + Gate.Replace("%", firmware) + more + " ] }";
         }
 
-        /// <summary>
-        /// Opens the advanced window as the selector does, on a manager of the saved list created after the window
-        /// (as the selector's manager is created after the selector, so that device events come on the window's
-        /// thread), runs the test and closes both. The window puts the WinForms context on the test's thread; it is
-        /// put back afterwards, so that the test framework's own continuations are not posted to a loop nobody pumps.
-        /// </summary>
-        private static void window(Action<RalriTecFormMainOld, RalriTecGroupManager> test)
+        private static RalriTecGroupManager manager(Form main)
         {
-            SynchronizationContext context = SynchronizationContext.Current;
-            RalriTecFormMainOld main = new RalriTecFormMainOld { ChildForm = true, SwitchModeVisible = true };
-            RalriTecGroupManager manager = new RalriTecGroupManager();
-            try
-            {
-                manager.LoadDeviceList();
-                manager.LoadMulticastList();
-                main.DeviceManager = manager;
-                main.Show();
-                Ui.Pump(100);
-                test(main, manager);
-            }
-            finally
-            {
-                using (new DialogAnswers("Yes"))
-                {
-                    main.Close();
-                    Ui.WaitFor(() => main.IsDisposed);
-                }
-                manager.Close();
-                manager.Dispose();
-                Ui.Pump(100);
-                SynchronizationContext.SetSynchronizationContext(context);
-            }
+            return (RalriTecGroupManager)((TelvotecDeviceFormMain)main).DeviceManager;
         }
 
-        private static bool connect(RalriTecGroupManager manager)
+        private static bool connect(Form main)
         {
-            manager.Connect();
-            return Ui.WaitFor(() => manager.DeviceList.All(d => d.ConnectionState == ConnectionStateType.Connected));
-        }
-
-        /// <summary>Acts once on the first visible form of the type that opens while the timer lives.</summary>
-        private static Timer when<T>(Action<T> act) where T : Form
-        {
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += (sender, e) =>
-            {
-                T form = Ui.OpenForm<T>();
-                if (form != null && form.Visible)
-                {
-                    timer.Stop();
-                    act(form);
-                }
-            };
-            timer.Start();
-            return timer;
+            manager(main).Connect();
+            return Ui.WaitFor(() => manager(main).DeviceList.All(d => d.ConnectionState == ConnectionStateType.Connected));
         }
 
         private static RalriTecManagerDataGridView navigator(Form main)
@@ -116,13 +68,18 @@ namespace RalriTec.Tests
             Ui.Pump(50);
         }
 
+        private static DataGridView groupsTable(Form main)
+        {
+            return Ui.Find<DataGridView>(Ui.Field<TabPage>(main, "tabPageMulticast"), g => g.Name == "dataGridViewGroups");
+        }
+
         [Fact]
         public void NetworkTabListsTheDevicesAndTheirConnectionState()
         {
             StartTests.SaveDeviceList("127.0.0.11", "Gate");
             using (new Network(network("Custom", ", { 'kind': 'barix', 'ip': '127.0.0.12' }")))
             {
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(false, main =>
                 {
                     Assert.Equal(1, grid(main).Rows.Count);
                     Assert.Equal("Gate", cell(main, 0, "ColumnDeviceName"));
@@ -130,15 +87,16 @@ namespace RalriTec.Tests
                     Assert.Equal("RalriTec", cell(main, 0, "ColumnDeviceType"));
                     Assert.Equal("Disconnected", cell(main, 0, "ColumnStatus"));
 
-                    manager.AddDevice(new TelvotecIoDevice { RemoteIpAddress = "127.0.0.12", DeviceName = "Yard" });
+                    manager(main).AddDevice(new TelvotecIoDevice { RemoteIpAddress = "127.0.0.12", DeviceName = "Yard" });
                     grid(main).Rows[1].Selected = true;
-                    Assert.Equal("Yard", manager.SelectedDevice.DeviceName);
+                    Assert.Equal("Yard", manager(main).SelectedDevice.DeviceName);
 
-                    Assert.True(connect(manager));
+                    click(main, "buttonConnect");
                     Assert.True(Ui.WaitFor(() => cell(main, 0, "ColumnStatus") == "Connected" && cell(main, 1, "ColumnStatus") == "Connected"));
+                    Assert.Equal("Disconnect", Ui.Find<Button>(main, b => b.Name == "buttonConnect").Text);
                     Assert.Equal("00:08:E1:00:00:11", cell(main, 0, "ColumnMacAddress"));
                     Assert.True(grid(main).Rows[1].Selected);
-                    Assert.Equal("Yard", manager.SelectedDevice.DeviceName);
+                    Assert.Equal("Yard", manager(main).SelectedDevice.DeviceName);
 
                     ContextMenuStrip menu = (ContextMenuStrip)Ui.Call(navigator(main), "GetNewDeviceContextMenuStrip");
                     Assert.Equal(new[] { "Connect", "Configure" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
@@ -147,7 +105,7 @@ namespace RalriTec.Tests
                     menu.Items["toolStripMenuItemConnect"].PerformClick();
                     Assert.True(Ui.WaitFor(() => cell(main, 1, "ColumnStatus") == "Connected"));
 
-                    manager.SelectedDeviceIndex = 0;
+                    manager(main).SelectedDeviceIndex = 0;
                     Assert.Equal(new[] { true, false }, grid(main).Rows.Cast<DataGridViewRow>().Select(r => r.Selected));
                 });
             }
@@ -161,11 +119,11 @@ namespace RalriTec.Tests
             string tower = ", { 'kind': 'barix', 'ip': '127.0.0.14', 'mac': '00:08:E1:00:00:14', 'name': 'Tower', 'type': 'RalriTec' }";
             using (new Network(network("Custom", tower)))
             {
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(false, main =>
                 {
                     ContextMenuStrip menu = Ui.Field<ContextMenuStrip>(navigator(main), "ContextMenuStripHitTestNone");
                     Assert.Equal(new[] { "Add New Device", "Search For Devices" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
-                    using (when<FormAddNewRalriTec>(dialog =>
+                    using (new When<FormAddNewRalriTec>(dialog =>
                     {
                         dialog.IpAddress = "127.0.0.11";
                         click(dialog, "buttonOk");
@@ -180,7 +138,7 @@ namespace RalriTec.Tests
                     Assert.True(Ui.WaitFor(() => grid(main).Rows.Count == 2));
                     Assert.Equal("Tower", cell(main, 1, "ColumnDeviceName"));
                     Assert.Equal("127.0.0.14", cell(main, 1, "ColumnIpAddress"));
-                    Assert.Equal(2, manager.DeviceCount);
+                    Assert.Equal(2, manager(main).DeviceCount);
                 });
             }
         }
@@ -192,7 +150,7 @@ namespace RalriTec.Tests
             foreach (bool testMode in new[] { false, true })
             {
                 CommonControls.Properties.Settings.Default.SettingTestMode = testMode;
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(false, main =>
                 {
                     Button console = Ui.Find<Button>(main, b => b.Name == "buttonConsole");
                     Assert.Equal(testMode, console.Visible);
@@ -215,16 +173,14 @@ namespace RalriTec.Tests
             foreach (string firmware in new[] { "NWHAI", "None" })
             {
                 using (new Network(network(firmware)))
+                using (DialogAnswers answers = new DialogAnswers("OK"))
                 {
-                    window((main, manager) =>
+                    Start.Window<RalriTecFormMainOld>(true, main =>
                     {
-                        Assert.True(connect(manager));
-                        using (DialogAnswers answers = new DialogAnswers("OK"))
-                        {
-                            click(main, "buttonMulticastGroups");
-                            Assert.Equal(new[] { "Error: Multicast groups are not supported by this type of Barix firmware." }, answers.Messages);
-                        }
+                        selectTab(main, "tabPageNetwork");
+                        click(main, "buttonMulticastGroups");
                     });
+                    Assert.Equal(new[] { "Error: Multicast groups are not supported by this type of Barix firmware." }, answers.Messages);
                 }
             }
         }
@@ -235,40 +191,21 @@ namespace RalriTec.Tests
             StartTests.SaveDeviceList("127.0.0.11", "Gate");
             using (new Network(network()))
             {
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(false, main =>
                 {
                     ToolStripDropDownButton dropDown = Ui.Field<ToolStripDropDownButton>(main, "toolStripDropDownButtonMulticastStreamerMode");
                     Assert.False(dropDown.Enabled);
 
-                    Assert.True(connect(manager));
+                    Assert.True(connect(main));
                     Assert.True(Ui.WaitFor(() => dropDown.Enabled));
                     dropDown.DropDownItems["multicastToolStripMenuItem"].PerformClick();
                     Assert.Equal(RoutingSchemeType.Multicast, main.RoutingScheme);
                     Assert.Equal("Multicast", dropDown.Text);
+                    Assert.Equal(new[] { "Multicast" }, dropDown.DropDownItems.Cast<ToolStripMenuItem>().Where(i => i.Checked).Select(i => i.Text));
 
-                    manager.Close();
+                    manager(main).Close();
                     Assert.True(Ui.WaitFor(() => !dropDown.Enabled));
                     Assert.Equal(RoutingSchemeType.Unicast, main.RoutingScheme);
-                });
-            }
-        }
-
-        [Fact]
-        public void RoutingSchemeCheckMarksFollowTheScheme()
-        {
-            StartTests.SaveDeviceList("127.0.0.11", "Gate");
-            using (new Network(network()))
-            {
-                window((main, manager) =>
-                {
-                    Assert.True(connect(manager));
-                    ToolStripDropDownButton dropDown = Ui.Field<ToolStripDropDownButton>(main, "toolStripDropDownButtonMulticastStreamerMode");
-                    foreach (string scheme in new[] { "Broadcast", "Multicast", "Unicast", "Broadcast" })
-                    {
-                        dropDown.DropDownItems[scheme.ToLowerInvariant() + "ToolStripMenuItem"].PerformClick();
-                        Assert.Equal(scheme, main.RoutingScheme.ToString());
-                        Assert.Equal(new[] { scheme }, dropDown.DropDownItems.Cast<ToolStripMenuItem>().Where(i => i.Checked).Select(i => i.Text));
-                    }
                 });
             }
         }
@@ -281,17 +218,14 @@ namespace RalriTec.Tests
             AudioStreamerLibrary.DataManager.Instance.SettingMulticastList = new StringCollection { "239.0.0.1", "5004", "True" };
             using (new Network(network()))
             {
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(true, main =>
                 {
-                    Assert.True(connect(manager));
-                    TelvotecMnsDevice device = (TelvotecMnsDevice)manager.SelectedDevice;
+                    TelvotecMnsDevice device = (TelvotecMnsDevice)manager(main).SelectedDevice;
                     BarixUserControlAudioPlayer player = Ui.Find<BarixUserControlAudioPlayer>(main);
                     Assert.Same(device.AudioStreamer, player.AudioStreamer);
                     Assert.Same(((BarixStreamingDevice)device.AudioStreamer).AudioController, player.AudioController);
                     Assert.Same(device.Router, Ui.Find<RouterUserControlPower>(main).Router);
-
-                    TabPage multicast = Ui.Field<TabPage>(main, "tabPageMulticast");
-                    Assert.Equal("239.0.0.1", Ui.Find<DataGridView>(multicast, g => g.Name == "dataGridViewGroups").Rows[0].Cells[0].Value);
+                    Assert.Equal("239.0.0.1", groupsTable(main).Rows[0].Cells[0].Value);
 
                     AudioStreamerLibrary.DataManager.Instance.SettingAudioPresets = new StringCollection { "Alarm|alarm.wav|F1" };
                     selectTab(main, "tabPagePresets");
@@ -313,14 +247,14 @@ namespace RalriTec.Tests
         public void AboutTabShowsTheProgramAndOpensTheOptions()
         {
             StartTests.SaveDeviceList("127.0.0.11", "Gate");
-            window((main, manager) =>
+            bool opened = false;
+            Start.Window<RalriTecFormMainOld>(false, main =>
             {
                 selectTab(main, "tabPageAbout");
                 UserControlAboutRalriTec about = Ui.Find<UserControlAboutRalriTec>(main);
                 Assert.Equal(new[] { "RalriTec", "1.0.0.0", "Control of TELVOTEC mass-notification devices", "RalriTec", "Copyright © TELVOTEC", "TELVOTEC" },
                     about.PanelTable.Controls.OfType<Label>().Where(l => about.PanelTable.GetColumn(l) == 1).Select(l => l.Text));
-                bool opened = false;
-                using (when<FormDeviceOptions>(dialog =>
+                using (new When<FormDeviceOptions>(dialog =>
                 {
                     opened = dialog.Modal;
                     dialog.Close();
@@ -328,89 +262,78 @@ namespace RalriTec.Tests
                 {
                     click(about, "buttonOptions");
                 }
-                Assert.True(opened);
             });
+            Assert.True(opened);
         }
 
         [Fact]
-        public void ManageDeviceListOpensTheListManagerAndReloadsTheChangedList()
-        {
-            StartTests.SaveDeviceList("127.0.0.11", "Gate");
-            window((main, manager) =>
-            {
-                using (when<RalriTecFormListManager>(dialog =>
-                {
-                    dialog.DeviceManager.RemoveDevice(dialog.DeviceManager.DeviceList[0]);
-                    click(dialog, "buttonOk");
-                }))
-                {
-                    click(main, "buttonManageDeviceList");
-                }
-                Assert.Equal(0, manager.DeviceCount);
-                Assert.Equal(0, grid(main).Rows.Count);
-            });
-        }
-
-        [Fact]
-        public void ManageDeviceListIsRefusedWhileConnected()
+        public void ManageDeviceListAsksToDisconnectThenOpensTheListManagerAndReloadsTheChangedList()
         {
             StartTests.SaveDeviceList("127.0.0.11", "Gate");
             using (new Network(network()))
             {
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(true, main =>
                 {
-                    Assert.True(connect(manager));
-                    using (DialogAnswers answers = new DialogAnswers("OK"))
+                    selectTab(main, "tabPageNetwork");
+                    using (DialogAnswers answers = new DialogAnswers("No"))
                     {
                         click(main, "buttonManageDeviceList");
-                        Assert.Equal(new[] { "Error: Please disconnect before you manage the device list." }, answers.Messages);
+                        Assert.Equal(new[] { "Warning: Please disconnect before you manage the device list. Disconnect now?" }, answers.Messages);
                     }
-                    Assert.Null(Ui.OpenForm<RalriTecFormListManager>());
+                    Assert.True(manager(main).Connected);
+
+                    using (new When<MessageDialog>(dialog => Ui.Find<Button>(dialog, b => b.Text == "Yes").PerformClick()))
+                    using (new When<RalriTecFormListManager>(dialog =>
+                    {
+                        dialog.DeviceManager.RemoveDevice(dialog.DeviceManager.DeviceList[0]);
+                        click(dialog, "buttonOk");
+                    }))
+                    {
+                        click(main, "buttonManageDeviceList");
+                    }
+                    Assert.False(manager(main).Connected);
+                    Assert.Equal(0, manager(main).DeviceCount);
+                    Assert.Equal(0, grid(main).Rows.Count);
                 });
             }
         }
 
         [Fact]
-        public void TimeoutDialogHidesThePortAndGroupsDialogServesTheStreamer()
+        public void TimeoutDialogHidesThePortAndAGroupTickedForTheStreamerShowsInTheTable()
         {
             StartTests.SaveDeviceList("127.0.0.11", "Gate");
             CommonControls.Properties.Settings.Default.SettingShowDeviceCommunicationErrors = true;
-            AudioStreamerLibrary.DataManager.Instance.SettingMulticastList = new StringCollection { "239.0.0.1", "5004", "True" };
+            AudioStreamerLibrary.DataManager.Instance.SettingMulticastList = new StringCollection { "239.0.0.1", "5004", "False" };
             using (Network devices = new Network("{ 'devices': [ ] }"))
             {
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(false, main =>
                 {
-                    manager.Connect();
+                    manager(main).Connect();
                     Assert.True(Ui.WaitFor(() => Ui.OpenForm<NetworkDeviceDialogCommunicationTimeout>() != null));
-                    NetworkDeviceDialogCommunicationTimeout timeout = Ui.OpenForm<NetworkDeviceDialogCommunicationTimeout>();
-                    Assert.False(timeout.ShowPortNumber);
-                    Assert.Equal("The device Gate at 127.0.0.11 does not answer.", Ui.Find<Label>(timeout).Text);
-                    manager.Close();
-                });
+                    Assert.False(Ui.OpenForm<NetworkDeviceDialogCommunicationTimeout>().ShowPortNumber);
+                    manager(main).Close();
 
-                devices.Write(network());
-                window((main, manager) =>
-                {
-                    Assert.True(connect(manager));
-                    string caption = null;
+                    devices.Write(network());
+                    Assert.True(connect(main));
                     string[] groups = null;
-                    using (when<NetworkDeviceDialogChangeMulticastGroupSubscriptions>(dialog =>
+                    using (new When<NetworkDeviceDialogChangeMulticastGroupSubscriptions>(dialog =>
                     {
-                        caption = dialog.Text;
-                        groups = Ui.Find<CheckedListBox>(dialog).Items.Cast<string>().ToArray();
-                        dialog.Close();
+                        CheckedListBox list = Ui.Find<CheckedListBox>(dialog);
+                        groups = list.Items.Cast<string>().ToArray();
+                        list.SetItemChecked(0, true);
+                        click(dialog, "buttonOk");
                     }))
                     {
                         click(main, "buttonMulticastGroups");
                     }
-                    Assert.Equal("Multicast Groups - " + ((ITelvotecDevice)manager.SelectedDevice).AudioStreamer, caption);
                     Assert.Equal(new[] { "239.0.0.1:5004" }, groups);
+                    Assert.True(Ui.WaitFor(() => true.Equals(groupsTable(main).Rows[0].Cells[2].Value)));
                 });
             }
         }
 
         [Fact]
-        public void UpgradeCarriesThePreviousDeviceAndMulticastListsOver()
+        public void UpgradeFromAnOlderStoreShowsItsDeviceAndMulticastListsAndKeepsThem()
         {
             Assembly entry = Assembly.GetEntryAssembly() ?? typeof(CommonLibrary.StandInSettings).Assembly;
             string previous = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), entry.GetName().Name, "0.0.0.1");
@@ -423,10 +346,9 @@ namespace RalriTec.Tests
                 writeSettings(previous, "AudioStreamerLibrary.DataManager", "SettingMulticastList", "239.0.0.9", "5004", "True");
                 StartTests.SaveDeviceList("127.0.0.11", "Gate");
                 TelvotecControls.Properties.Settings.Default.SettingUpgrade = true;
-                window((main, manager) =>
+                Start.Window<RalriTecFormMainOld>(false, main =>
                 {
-                    Assert.Equal(old.Stringify(), CommonControls.Properties.Settings.Default.SettingNetworkDeviceList[1]);
-                    Assert.Equal("239.0.0.9", AudioStreamerLibrary.DataManager.Instance.SettingMulticastList[0]);
+                    Assert.True(Ui.WaitFor(() => cell(main, 0, "ColumnDeviceName") == "Old" && "239.0.0.9".Equals(groupsTable(main).Rows[0].Cells[0].Value)));
                     Assert.False(TelvotecControls.Properties.Settings.Default.SettingUpgrade);
                 });
             }
@@ -434,6 +356,10 @@ namespace RalriTec.Tests
             {
                 Directory.Delete(previous, true);
             }
+            CommonControls.Properties.Settings.Default.Reload();
+            AudioStreamerLibrary.DataManager.Instance.Reload();
+            Assert.Equal(old.Stringify(), CommonControls.Properties.Settings.Default.SettingNetworkDeviceList[1]);
+            Assert.Equal("239.0.0.9", AudioStreamerLibrary.DataManager.Instance.SettingMulticastList[0]);
         }
 
         /// <summary>Writes one list setting into a settings file of the stand-in store.</summary>

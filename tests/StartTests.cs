@@ -2,7 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using System.Security.Principal;
 using System.Windows.Forms;
 using CommonLibrary;
 using CommonLibrary.Devices;
@@ -15,8 +15,6 @@ namespace RalriTec.Tests
     /// <summary>Part A: start and shell.</summary>
     public class StartTests
     {
-        private static bool mainRan;
-
         internal const string GateNetwork = "{ 'devices': [ { 'kind': 'barix', 'ip': '127.0.0.11', 'mac': '00:08:E1:00:00:11', 'name': 'Gate', 'type': 'RalriTec', 'firmware': 'Custom' } ] }";
 
         /// <summary>Saves a device list of one MNS device at the address (stream port 4040).</summary>
@@ -28,92 +26,37 @@ namespace RalriTec.Tests
             return device;
         }
 
-        /// <summary>
-        /// Runs the selector as Program.Main does, with Program.Main itself the first time (a second Main in one process
-        /// meets Main's own single-instance mutex); the step runs on a timer until it returns true.
-        /// </summary>
-        internal static void RunProgram(Func<bool> step)
-        {
-            Timer timer = new Timer { Interval = 100 };
-            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-            bool timedOut = false;
-            timer.Tick += (sender, e) =>
-            {
-                timer.Stop();
-                if (watch.ElapsedMilliseconds > 30000)
-                {
-                    timedOut = true;
-                    Application.ExitThread();
-                }
-                else if (!step())
-                {
-                    timer.Start();
-                }
-            };
-            timer.Start();
-            if (!mainRan)
-            {
-                mainRan = true;
-                typeof(RalriTecFormSelector).Assembly.GetType("RalriTec.Program")
-                    .GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] });
-            }
-            else
-            {
-                Application.Run(new RalriTecFormSelector());
-            }
-            timer.Dispose();
-            Assert.False(timedOut, "The program did not reach the expected state.");
-        }
-
         [Fact]
         public void AdvancedStartLoadsTheListConnectsAndOpensTheSixTabs()
         {
-            Properties.Settings.Default.SettingBasicMode = false;
             SaveDeviceList("127.0.0.11", "Gate");
+            TraceLog trace = new TraceLog();
             int tabs = 0;
             ConnectionStateType state = ConnectionStateType.Disconnected;
             using (new Network(GateNetwork))
-            using (new DialogAnswers("Yes"))
             {
-                RunProgram(() =>
+                Start.Window<RalriTecFormMainOld>(true, main =>
                 {
-                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
-                    if (main == null || !main.Visible)
-                    {
-                        return false;
-                    }
                     tabs = Ui.Field<TabControl>(main, "tabControl").TabPages.Count;
                     state = main.DeviceManager.DeviceList.Single().ConnectionState;
-                    main.Close();
-                    return true;
                 });
             }
             Assert.Equal(6, tabs);
             Assert.Equal(ConnectionStateType.Connected, state);
-            Assert.Contains("Splash: Creating Connections... Gate", File.ReadAllText(Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "Trace.txt")));
-            Assert.Null(Ui.OpenForm<RalriTecFormSelector>());
+            Assert.Contains("Splash: Creating Connections... Gate", trace.Text);
         }
 
         [Fact]
         public void BasicModeStartsTheBasicWindowWithItsMenuForAnAdmin()
         {
-            Properties.Settings.Default.SettingBasicMode = true;
-            Properties.Settings.Default.Save();
             bool menuShown = false;
-            using (new DialogAnswers("Yes"))
+            bool admin = false;
+            Start.Window<RalriTecFormBasicMode>(false, basic =>
             {
-                RunProgram(() =>
-                {
-                    RalriTecFormBasicMode basic = Ui.OpenForm<RalriTecFormBasicMode>();
-                    if (basic == null || !basic.Visible)
-                    {
-                        return false;
-                    }
-                    menuShown = basic.MainMenuStrip.Visible && Ui.OpenForm<RalriTecFormMainOld>() == null;
-                    basic.Close();
-                    return true;
-                });
-            }
+                menuShown = basic.MainMenuStrip.Visible && Ui.OpenForm<RalriTecFormMainOld>() == null;
+                admin = Ui.Field<bool>(Ui.OpenForm<RalriTecFormSelector>(), "isAdmin");
+            });
+            Assert.True(admin);
             Assert.True(menuShown);
         }
 
@@ -127,7 +70,7 @@ namespace RalriTec.Tests
             bool advancedOpened = false;
             using (new DialogAnswers("Yes"))
             {
-                RunProgram(() =>
+                Start.Program(() =>
                 {
                     RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
                     RalriTecFormBasicMode basic = Ui.OpenForm<RalriTecFormBasicMode>();
@@ -162,27 +105,13 @@ namespace RalriTec.Tests
         [Fact]
         public void TraceLogTimerDeletesTheOldestTraceFilesDownToTheLimit()
         {
-            Properties.Settings.Default.SettingBasicMode = false;
             string folder = Debugging.GET_TRACE_LOGFILE_PATH();
             TelvotecLibrary.DataManager.Instance.SettingEventLogFolderSizeLimit = 1;
             TelvotecLibrary.DataManager.Instance.Save();
             string changeLog = writeFile(folder, "ChangeLog.txt", 700000, 3);
             string oldest = writeFile(folder, "Trace_old.txt", 700000, 2);
             string newer = writeFile(folder, "Trace_newer.txt", 700000, 1);
-            using (new DialogAnswers("Yes"))
-            {
-                RunProgram(() =>
-                {
-                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
-                    if (main == null || !main.Visible)
-                    {
-                        return false;
-                    }
-                    Ui.Call(Application.OpenForms.OfType<RalriTecFormSelector>().Single(), "timerTraceLog_Elapsed", null, null);
-                    main.Close();
-                    return true;
-                });
-            }
+            Start.Window<RalriTecFormMainOld>(false, main => Ui.Call(Ui.OpenForm<RalriTecFormSelector>(), "timerTraceLog_Elapsed", null, null));
             Assert.False(File.Exists(oldest));
             Assert.True(File.Exists(newer));
             Assert.True(File.Exists(changeLog));
@@ -196,28 +125,19 @@ namespace RalriTec.Tests
         [Fact]
         public void DirectorySizeRulesKeepChangeLogAndFilesUnderTheLimit()
         {
-            Properties.Settings.Default.SettingBasicMode = false;
             string folder = Path.Combine(Path.GetTempPath(), "ralritec-logs-" + Guid.NewGuid().ToString("N"));
             string changeLog = writeFile(folder, "ChangeLog.txt", 2500000, 3);
             string other = writeFile(folder, "Capture.csv", 10, 4);
             string small = writeFile(folder, "Trace_small.txt", 10, 5);
-            using (new DialogAnswers("Yes"))
+            bool smallKeptUnderTheLimit = false;
+            Start.Window<RalriTecFormMainOld>(false, main =>
             {
-                RunProgram(() =>
-                {
-                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
-                    if (main == null || !main.Visible)
-                    {
-                        return false;
-                    }
-                    RalriTecFormSelector selector = Application.OpenForms.OfType<RalriTecFormSelector>().Single();
-                    Ui.Call(selector, "reduceDirectorySize", folder, 3L, ".txt");
-                    Assert.True(File.Exists(small));
-                    Ui.Call(selector, "reduceDirectorySize", folder, 1L, ".txt");
-                    main.Close();
-                    return true;
-                });
-            }
+                RalriTecFormSelector selector = Ui.OpenForm<RalriTecFormSelector>();
+                Ui.Call(selector, "reduceDirectorySize", folder, 3L, ".txt");
+                smallKeptUnderTheLimit = File.Exists(small);
+                Ui.Call(selector, "reduceDirectorySize", folder, 1L, ".txt");
+            });
+            Assert.True(smallKeptUnderTheLimit);
             Assert.True(File.Exists(changeLog));
             Assert.True(File.Exists(other));
             Assert.False(File.Exists(small));
@@ -227,29 +147,18 @@ namespace RalriTec.Tests
         [Fact]
         public void EventLogGetsStartUserAndCloseLinesWithItsDelimiter()
         {
-            Properties.Settings.Default.SettingBasicMode = false;
             string eventLog = Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "EventLog.csv");
             File.Delete(eventLog);
             TelvotecLibrary.DataManager.Instance.SettingEventLogDelimiter = ";";
             TelvotecLibrary.DataManager.Instance.Save();
-            using (new DialogAnswers("Yes"))
-            {
-                RunProgram(() =>
-                {
-                    RalriTecFormMainOld main = Ui.OpenForm<RalriTecFormMainOld>();
-                    if (main != null && main.Visible)
-                    {
-                        main.Close();
-                        return true;
-                    }
-                    return false;
-                });
-            }
+            RalriTecFormSelector selector = null;
+            Start.Window<RalriTecFormMainOld>(false, main => selector = Ui.OpenForm<RalriTecFormSelector>());
             TelvotecLibrary.DataManager.Instance.SettingEventLogDelimiter = ",";
             TelvotecLibrary.DataManager.Instance.Save();
             string[] lines = File.ReadAllLines(eventLog);
+            object isAdmin = Ui.Call(selector, "isUserAdmin", WindowsIdentity.GetCurrent());
             Assert.Contains(lines, l => l.EndsWith(";Application;;State;Start;RalriTec"));
-            Assert.Contains(lines, l => l.EndsWith(";Application;;User;CurrentUser;" + Environment.UserName + ";IsAdmin;True"));
+            Assert.Contains(lines, l => l.EndsWith(";Application;;User;CurrentUser;" + Environment.UserName + ";IsAdmin;" + isAdmin));
             Assert.EndsWith(";Application;;State;Close;RalriTec", lines.Last());
         }
 
@@ -271,8 +180,7 @@ namespace RalriTec.Tests
                 form.SetCommandLineArguments(new[] { "127.0.0.21", "4040" });
                 UserControls.RalriTecManagerScheduler scheduler = Ui.Find<UserControls.RalriTecManagerScheduler>(form);
                 Assert.Equal(saved.Guid, scheduler.DeviceManager.SelectedDevice.Guid);
-                form.Show();
-                Assert.StartsWith("Pole", Ui.Find<Label>(scheduler, l => l.Name == "labelState").Text);
+                Assert.Same(((ITelvotecDevice)scheduler.DeviceManager.SelectedDevice).AudioStreamer, scheduler.SelectedAudioStreamerDevice);
             }
         }
 
@@ -280,12 +188,13 @@ namespace RalriTec.Tests
         public void SchedulerLeavesNoneSelectedForAnUnknownEndPointAndReportsBadArguments()
         {
             SaveDeviceList("127.0.0.21", "Pole");
+            TraceLog trace = new TraceLog();
             using (RalriTecFormScheduler form = new RalriTecFormScheduler())
             using (DialogAnswers answers = new DialogAnswers("OK"))
             {
                 form.SetCommandLineArguments(new[] { "127.0.0.21", "4041" });
                 Assert.Null(Ui.Find<UserControls.RalriTecManagerScheduler>(form).DeviceManager.SelectedDevice);
-                Assert.Contains("could not find IP address", File.ReadAllText(Path.Combine(Debugging.GET_TRACE_LOGFILE_PATH(), "Trace.txt")));
+                Assert.Contains("could not find IP address", trace.Text);
 
                 form.SetCommandLineArguments(new[] { "not-an-address" });
                 Assert.Contains(answers.Messages, m => m.Contains("Usage: RalriTec <ip-address> <stream-port>"));

@@ -54,12 +54,15 @@ namespace RalriTec.Tests
             {
                 DataGridView grid = Ui.Find<DataGridView>(form);
                 Assert.Equal(new[] { "239.1.1.1", "239.1.1.2" }, grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => (string)r.Cells[0].Value));
-                DialogResult result = OptionsAndToolsTests.ShowModal(form, () =>
+                DialogResult result;
+                using (new When<FormManageGroups>(shown =>
                 {
                     grid.Rows[1].Cells[1].Value = "5004";
                     Ui.Find<Button>(form, b => b.Text == "OK").PerformClick();
-                    return true;
-                });
+                }))
+                {
+                    result = form.ShowDialog();
+                }
                 Assert.Equal(DialogResult.OK, result);
                 modified = form.Modified;
             }
@@ -77,19 +80,23 @@ namespace RalriTec.Tests
             bool modified = true;
             using (FormManageGroups form = new FormManageGroups())
             {
-                OptionsAndToolsTests.ShowModal(form, () =>
+                using (new When<FormManageGroups>(shown =>
                 {
                     Ui.Find<DataGridView>(form).Rows[0].Cells[1].Value = "5010";
-                    asked = OptionsAndToolsTests.PressWhenOpen<MessageDialog>("No");
-                    Ui.Find<Button>(form, b => b.Text == "Cancel").PerformClick();
-                    openAfterNo = form.Visible;
-                    OptionsAndToolsTests.PressWhenOpen<MessageDialog>("Yes");
-                    Ui.Find<Button>(form, b => b.Text == "Cancel").PerformClick();
-                    return true;
-                });
+                    using (DialogAnswers answers = new DialogAnswers("No", "Yes"))
+                    {
+                        Ui.Find<Button>(form, b => b.Text == "Cancel").PerformClick();
+                        openAfterNo = form.Visible;
+                        Ui.Find<Button>(form, b => b.Text == "Cancel").PerformClick();
+                        asked = answers.Messages;
+                    }
+                }))
+                {
+                    form.ShowDialog();
+                }
                 modified = form.Modified;
             }
-            Assert.Equal(new[] { "Group List Modified: The group list has been modified. Discard changes?" }, asked);
+            Assert.Equal(Enumerable.Repeat("Group List Modified: The group list has been modified. Discard changes?", 2), asked);
             Assert.True(openAfterNo);
             Assert.False(modified);
             AudioStreamerData.Instance.Reload();
