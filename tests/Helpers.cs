@@ -98,7 +98,23 @@ namespace RalriTec.Tests
 
         public static T OpenForm<T>() where T : Form
         {
-            return Application.OpenForms.OfType<T>().LastOrDefault(f => !f.IsDisposed);
+            return OpenForms().OfType<T>().LastOrDefault(f => !f.IsDisposed);
+        }
+
+        /// <summary>The open forms now; the splash screen's own thread may open or close its form meanwhile.</summary>
+        public static List<Form> OpenForms()
+        {
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return Application.OpenForms.Cast<Form>().ToList();
+                }
+                catch (InvalidOperationException) when (attempt < 5)
+                {
+                    Thread.Sleep(10);
+                }
+            }
         }
     }
 
@@ -116,7 +132,7 @@ namespace RalriTec.Tests
         public DialogAnswers(params object[] answers)
         {
             this.answers = new Queue<object>(answers);
-            answered.UnionWith(Application.OpenForms.Cast<Form>());
+            answered.UnionWith(Ui.OpenForms());
             timer.Tick += timer_Tick;
             timer.Start();
         }
@@ -125,7 +141,7 @@ namespace RalriTec.Tests
 
         private void timer_Tick(object sender, EventArgs e)
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+            foreach (Form form in Ui.OpenForms())
             {
                 if (!form.Modal || !form.Visible || answered.Contains(form))
                 {
