@@ -50,9 +50,30 @@ namespace RouterControls.UserControls
             get { return router; }
             set
             {
+                if (router != null)
+                {
+                    router.PropertyChanged -= router_PropertyChanged;
+                }
                 router = value;
-                labelRouter.Text = router == null ? string.Empty : CommonControls.StringResourceManager.Instance.GetConnectionStateString(router.ConnectionState);
-                Enabled = router != null;
+                if (router != null)
+                {
+                    router.PropertyChanged += router_PropertyChanged;
+                }
+                update();
+            }
+        }
+
+        private void update()
+        {
+            labelRouter.Text = router == null ? string.Empty : CommonControls.StringResourceManager.Instance.GetConnectionStateString(router.ConnectionState);
+            Enabled = router != null;
+        }
+
+        private void router_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == "ConnectionState")
+            {
+                update();
             }
         }
     }
