@@ -253,7 +253,7 @@ namespace AudioStreamerLibrary.Devices
         /// <summary>Stops the audio streamed to the groups: the group's streamers stop playing.</summary>
         public void Stop()
         {
-            foreach (IAudioStreamerDevice streamer in streamers().ToList())
+            foreach (IAudioStreamerDevice streamer in streamers())
             {
                 streamer.Stop();
             }
