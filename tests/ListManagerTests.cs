@@ -458,12 +458,13 @@ namespace RalriTec.Tests
         }
 
         [Fact]
-        public void ImportSkipsALineOfAnUnknownClassWithATrace()
+        public void ImportSkipsALineOfAnUnknownClassOrAMalformedLineWithATrace()
         {
             CommonLibrary.DataManager.Instance.SettingDefaultDocumentDirectory = Path.GetTempPath();
             saveList();
             string file = Path.Combine(Path.GetTempPath(), "ralritec-" + Guid.NewGuid().ToString("N") + ".telvotec");
             File.WriteAllText(file, "{\"Class\":\"CameraDevice\",\"RemoteIpAddress\":\"127.0.0.75\"}\r\n\r\n"
+                + "{\"Class\":\"TelvotecMnsDevice\",\"RemoteIpAddress\":\r\n"
                 + new TelvotecIoDevice { RemoteIpAddress = "127.0.0.76" }.Stringify() + "\r\n");
             TraceLog trace = new TraceLog();
             run(form =>
@@ -472,7 +473,7 @@ namespace RalriTec.Tests
                 Assert.Equal("127.0.0.76", Assert.IsType<TelvotecIoDevice>(form.DeviceManager.DeviceList.Single()).RemoteIpAddress);
             }, fileName(file));
             File.Delete(file);
-            Assert.Single(Regex.Matches(trace.Text, "Warning 4 RalriTecFormListManager::toolStripMenuItemImportDevices_Click").Cast<Match>());
+            Assert.Equal(2, Regex.Matches(trace.Text, "Warning 4 RalriTecFormListManager::toolStripMenuItemImportDevices_Click").Count);
         }
 
         [Fact]

@@ -232,6 +232,15 @@ namespace RalriTec.Tests
                         tabControl.SelectedIndex = 3;
                         Ui.Pump(300);
                     }
+                    TelvotecUserControlToolsDebug debug = Ui.Find<TelvotecUserControlToolsDebug>(tools);
+                    CommonLibrary.Devices.ICommunicationsDevice pier = basic.DeviceManager.DeviceList[0];
+                    pier.Disconnect();
+                    Ui.Pump(300);
+                    pier.Connect();
+                    Assert.True(Ui.WaitFor(() => !pier.NotConnected));
+                    Ui.Pump(300);
+                    Assert.True(Ui.Field<Control>(debug, "audioAmplifierUserControlRegisters0").Enabled);
+                    Assert.True(Ui.Field<Control>(debug, "audioAmplifierUserControlSpeakerArray").Enabled);
                     press(tools, "Console");
                     press(tools, "Events");
                     Assert.NotNull(Ui.OpenForm<TelvotecDeviceDialogMessageConsole>());
@@ -288,6 +297,7 @@ namespace RalriTec.Tests
                 tools.AudioFileListChanged += (sender, e) => changes++;
                 Ui.Field<TabControl>(tools, "tabControl").SelectedTab = Ui.Field<TabPage>(tools, "tabPageMicrophone");
                 Ui.Field<NAudioControls.UserControls.AudioIo.UserControlNormalizer>(tools, "userControlNormalizer").OutputFilePathFull = output;
+                AudioStreamerData.Instance.SettingAudioFiles = null;
                 Button add = Ui.Find<Button>(Ui.Field<Control>(tools, "userControlNormalizer"), b => b.Text == "Add");
                 add.PerformClick();
                 changesAfterFirst = changes;

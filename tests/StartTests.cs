@@ -5,6 +5,7 @@ using System.Linq;
 using System.Security.Principal;
 using System.Windows.Forms;
 using CommonLibrary;
+using Microsoft.Win32;
 using CommonLibrary.Devices;
 using RalriTec.Forms;
 using TelvotecLibrary.Devices;
@@ -152,7 +153,20 @@ namespace RalriTec.Tests
             TelvotecLibrary.DataManager.Instance.SettingEventLogDelimiter = ";";
             TelvotecLibrary.DataManager.Instance.Save();
             RalriTecFormSelector selector = null;
-            Start.Window<RalriTecFormMainOld>(false, main => selector = Ui.OpenForm<RalriTecFormSelector>());
+            Start.Window<RalriTecFormMainOld>(false, main =>
+            {
+                selector = Ui.OpenForm<RalriTecFormSelector>();
+                System.Reflection.FieldInfo logger = typeof(RalriTecFormSelector).GetField("deviceEventLogger", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                object deviceEventLogger = logger.GetValue(selector);
+                logger.SetValue(selector, null);
+                Ui.Call(selector, "updateCurrentUser", "User");
+                foreach (SessionSwitchReason reason in new[] { SessionSwitchReason.ConsoleDisconnect, SessionSwitchReason.SessionLock, SessionSwitchReason.SessionRemoteControl })
+                {
+                    Ui.Call(selector, "systemEvents_SessionSwitch", selector, new SessionSwitchEventArgs(reason));
+                }
+                Ui.Call(selector, "systemEvents_SessionEnded", selector, new SessionEndedEventArgs(SessionEndReasons.Logoff));
+                logger.SetValue(selector, deviceEventLogger);
+            });
             TelvotecLibrary.DataManager.Instance.SettingEventLogDelimiter = ",";
             TelvotecLibrary.DataManager.Instance.Save();
             string[] lines = File.ReadAllLines(eventLog);

@@ -567,7 +567,7 @@ namespace RalriTec.Forms
             StringCollection settingAudioFiles = AudioStreamerLibrary.DataManager.Instance.SettingAudioFiles;
 
             if (settingAudioFiles == null)
-                settingAudioFiles = new StringCollection();
+                settingAudioFiles = AudioStreamerLibrary.DataManager.Instance.SettingAudioFiles = new StringCollection();
             for (int i = 0; i < settingAudioFiles.Count; i++)
             {
                 if (this.userControlNormalizer.OutputFilePathFull == settingAudioFiles[i])

@@ -932,7 +932,7 @@ namespace RalriTec.Forms
                 // LogOff
                 string line = e.Reason.ToString() + DeviceEventLoggerDelimiter + "UserLogout" + DeviceEventLoggerDelimiter + currentUserName + DeviceEventLoggerDelimiter + e.Reason.ToString();
                 Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
-                this.WriteLine( string.Concat( this.deviceEventLogger.Delimiter, line ), "Application" );
+                this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
 
                 if( loginEnabled )
                 {
@@ -953,7 +953,7 @@ namespace RalriTec.Forms
                 {
                     string line = "Restarting" + DeviceEventLoggerDelimiter + "Update user configuration settings";
                     Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
-                    this.WriteLine( string.Concat( this.deviceEventLogger.Delimiter, line ), "Application" );
+                    this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
                     if( this.ralriTecFormMain != null )
                     {
                         this.ralriTecFormMain.Restarting = true;
@@ -983,7 +983,7 @@ namespace RalriTec.Forms
             {
                 string line = e.Reason.ToString();
                 Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line);
-                this.WriteLine( string.Concat( this.deviceEventLogger.Delimiter, line ), "Application");
+                this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application");
             }
         }
         private void systemEvents_SessionEnded(object sender, SessionEndedEventArgs e)
@@ -997,7 +997,7 @@ namespace RalriTec.Forms
 
             string line = e.Reason.ToString() + DeviceEventLoggerDelimiter + currentUserName + DeviceEventLoggerDelimiter + e.Reason.ToString();
             Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
-            this.WriteLine( string.Concat( this.deviceEventLogger.Delimiter, line ), "Application" );
+            this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
 
             if( e.Reason == SessionEndReasons.SystemShutdown )
             {
@@ -1177,7 +1177,7 @@ namespace RalriTec.Forms
 
             string line = reason + DeviceEventLoggerDelimiter + "CurrentUser" + DeviceEventLoggerDelimiter + currentUserName + DeviceEventLoggerDelimiter + "IsAdmin" + DeviceEventLoggerDelimiter + isAdmin.ToString();
             Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
-            this.WriteLine( string.Concat( this.deviceEventLogger.Delimiter, line ), "Application" );
+            this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
         }
         #endregion
 

@@ -135,6 +135,9 @@ namespace RalriTec.UserControls
                     this.SetControlVisibleState(this.audioAmplifierUserControlRegisters0, true);
                     this.SetControlVisibleState(this.audioAmplifierUserControlRegisters1, true);
                     this.SetControlVisibleState(this.audioAmplifierUserControlSpeakerArray, true);
+                    this.SetControlEnableState(this.audioAmplifierUserControlRegisters0, true);
+                    this.SetControlEnableState(this.audioAmplifierUserControlRegisters1, true);
+                    this.SetControlEnableState(this.audioAmplifierUserControlSpeakerArray, true);
                 }
                 else
                 {

@@ -507,7 +507,21 @@ namespace RalriTec.Forms
                 return;
             }
 
-            string[] lines = File.ReadAllText(fileName).Split(new char[] { '\r', '\n' });
+            string[] lines;
+
+            try
+            {
+                lines = File.ReadAllText(fileName).Split(new char[] { '\r', '\n' });
+            }
+            catch (Exception ex)
+            {
+                Debugging.TRACE_EVENT(System.Diagnostics.TraceEventType.Error,
+                    Debugging.ERROR_HIGH,
+                    className + methodName + ": " + ex.Message);
+
+                ShowErrorDialog(ex.Message);
+                return;
+            }
 
             foreach (string s in lines)
             {
@@ -515,35 +529,46 @@ namespace RalriTec.Forms
                 {
                     ICommunicationsDevice device = null;
 
-                    if (s.Contains("TelvotecMnsDeviceGen2"))
+                    try
                     {
-                        device = new TelvotecMnsDeviceGen2();
+                        if (s.Contains("TelvotecMnsDeviceGen2"))
+                        {
+                            device = new TelvotecMnsDeviceGen2();
 
-                        ((IJsonSerializable)device).ParseJson(s);
-                    }
-                    else if (s.Contains("TelvotecMnsDevice"))
-                    {
-                        device = new TelvotecMnsDevice();
+                            ((IJsonSerializable)device).ParseJson(s);
+                        }
+                        else if (s.Contains("TelvotecMnsDevice"))
+                        {
+                            device = new TelvotecMnsDevice();
 
-                        ((IJsonSerializable)device).ParseJson(s);
-                    }
-                    else if (s.Contains("TelvotecIoDevice"))
-                    {
-                        device = new TelvotecIoDevice();
+                            ((IJsonSerializable)device).ParseJson(s);
+                        }
+                        else if (s.Contains("TelvotecIoDevice"))
+                        {
+                            device = new TelvotecIoDevice();
 
-                        ((IJsonSerializable)device).ParseJson(s);
-                    }
-                    else if (s.Contains("TelvotecRxDevice"))
-                    {
-                        device = new TelvotecRxDevice();
+                            ((IJsonSerializable)device).ParseJson(s);
+                        }
+                        else if (s.Contains("TelvotecRxDevice"))
+                        {
+                            device = new TelvotecRxDevice();
 
-                        ((IJsonSerializable)device).ParseJson(s);
+                            ((IJsonSerializable)device).ParseJson(s);
+                        }
+                        else
+                        {
+                            Debugging.TRACE_EVENT(System.Diagnostics.TraceEventType.Warning,
+                                Debugging.ERROR_MEDIUM,
+                               className + methodName);
+
+                            continue;
+                        }
                     }
-                    else
+                    catch (Exception ex)
                     {
                         Debugging.TRACE_EVENT(System.Diagnostics.TraceEventType.Warning,
                             Debugging.ERROR_MEDIUM,
-                           className + methodName);
+                           className + methodName + ": " + ex.Message);
 
                         continue;
                     }
