@@ -59,7 +59,7 @@ namespace RalriTec.Forms
         {
             // Declare the name of the new Method.
             string methodName = "::FormAddNewRalriTecRange";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16,
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow,
                 className + methodName);
 
             // Initialize the input components.
@@ -92,7 +92,7 @@ namespace RalriTec.Forms
         {
             // Declare the name of the new Method.
             string methodName = "::UpdateNetworkDevice";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16,
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow,
                 className + methodName);
 
             this.NetworkDevice = null;
@@ -344,7 +344,7 @@ namespace RalriTec.Forms
         {
             // Declare the name of the new method.
             string methodName = "::initializeProperties";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16,
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow,
                 className + methodName);
 
             // Initialize the general(non-network) device properies.
@@ -399,7 +399,7 @@ namespace RalriTec.Forms
         {
             // Declare the name of the new method.
             string methodName = "::initializeSpeakerTypes";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16,
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow,
                 className + methodName);
 
             // Clear the list of speaker types.
@@ -419,7 +419,7 @@ namespace RalriTec.Forms
         {
             // Declare the name of the new Method.
             string methodName = "::comboBoxTelvotecType_SelectedIndexChanged";
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, 16,
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow,
                 FormAddNewRalriTecRange.className + methodName);
                                             
             // Set the size of the form and visibility of the panels based on the type of TELVOTEC selected.

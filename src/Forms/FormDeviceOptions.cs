@@ -30,7 +30,7 @@ namespace RalriTec.Forms
         {
             // Declare the name of the new method.
             string methodName = "::FormDeviceOptions";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16,
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow,
                 FormDeviceOptions.className + methodName);
 
             // Initialize the Form Components.

@@ -96,7 +96,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(RalriTecFormSelector);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -114,7 +114,7 @@ namespace RalriTec.Forms
                     {
                         string line = "Invalid application configuration file: " + folder;
                         Debugging.TRACE_EVENT( TraceEventType.Error,
-                                               2,
+                                               Debugging.TraceEventId.Exception,
                                                 methodName + ": " + line);
                         ShowErrorDialog( line );
                         Close();
@@ -125,7 +125,7 @@ namespace RalriTec.Forms
                 {
                     string line = "Invalid application configuration file: ";
                     Debugging.TRACE_EVENT( TraceEventType.Error,
-                                           2,
+                                           Debugging.TraceEventId.Exception,
                                            methodName + ": " + line + Environment.NewLine + exception2.ToString() );
                     ShowErrorDialog(line + exception2.Message);
                     Close();
@@ -140,7 +140,7 @@ namespace RalriTec.Forms
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": " + exception.ToString() );
             }
 
@@ -151,7 +151,7 @@ namespace RalriTec.Forms
             catch( FileNotFoundException exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": Exception: " + exception.ToString() );
                 string line1 = string.Empty;
                 if( exception.Message.Contains( "AxInterop.AXISMEDIACONTROLLib" ) )
@@ -190,7 +190,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(LoadSettings);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -224,7 +224,7 @@ namespace RalriTec.Forms
                     deviceEventLogger.LoadOptionSettings();
                     deviceEventLogger.Start();
                     string line = "State" + DeviceEventLoggerDelimiter + "Start" + DeviceEventLoggerDelimiter + Application.ProductName;
-                    Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
+                    Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line );
                     this.WriteLine( string.Concat( deviceEventLogger.Delimiter, line ), "Application" );
                 }
 
@@ -238,7 +238,7 @@ namespace RalriTec.Forms
             catch (Exception exception)
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": Error loading settings: " + exception.ToString() );
             }
         }
@@ -247,7 +247,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(SaveSettings);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -259,7 +259,7 @@ namespace RalriTec.Forms
             catch (Exception exception)
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": Error saving settings: " + exception.ToString() );
             }
         }
@@ -267,7 +267,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(ShowCancelClosingDialog);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             return false;
@@ -276,7 +276,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(UpgradeSettings);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             RalriTec.Properties.Settings.Default.Upgrade();
@@ -354,7 +354,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(OnLoad);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             base.OnLoad(e);
@@ -377,7 +377,7 @@ namespace RalriTec.Forms
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT(TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": Can't upgrade from previous settings (unknown failure):" + Environment.NewLine + exception.ToString() );
                 CommonLibrary.DataManager.Instance.Upgrade();
             }
@@ -385,7 +385,7 @@ namespace RalriTec.Forms
             if( applicationDataManager == null )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": Could not create ApplicationDataManager." );
             }
 
@@ -400,7 +400,7 @@ namespace RalriTec.Forms
             catch( Exception exception)
             {
                 Debugging.TRACE_EVENT(TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": " + exception.ToString() );
             }
 
@@ -415,7 +415,7 @@ namespace RalriTec.Forms
             if( !loginEnabled )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Critical,
-                                       8,
+                                       Debugging.TraceEventId.UserAction,
                                        methodName + ": Login disabled" );
                 this.isAdmin = true;
             }
@@ -475,7 +475,7 @@ namespace RalriTec.Forms
                 else
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": " + "connectOnStartup exceeded time limit" );
                 }
             }
@@ -499,7 +499,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(OnFormClosing);
             Debugging.TRACE_EVENT(TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -522,7 +522,7 @@ namespace RalriTec.Forms
             catch (Exception exception)
             {
                 Debugging.TRACE_EVENT(TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": " + exception.ToString());
             }
         }
@@ -530,7 +530,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(OnClosed);
             Debugging.TRACE_EVENT(TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             base.OnClosed(e);
@@ -540,7 +540,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(WriteLine);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             string moduleLine = line;
@@ -558,7 +558,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(WriteLine);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             if( deviceEventLogger == null )
@@ -572,7 +572,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(initializeProperties);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             currentUser = null;
@@ -615,7 +615,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(initializeInputManagers);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -624,17 +624,17 @@ namespace RalriTec.Forms
                 if( this.microphoneManager == null )
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": Could not create MicrophoneDeviceManager." );
                 }
             }
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": Could not create MicrophoneDeviceManager." );
                 Debugging.TRACE_EVENT(TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": " + exception.Message );
             }
 
@@ -643,7 +643,7 @@ namespace RalriTec.Forms
                 this.inputEventManager = CommonLibrary.Utilities.InputEventManager.Instance;
                 if (this.inputEventManager == null)
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": Could not create inputEventManager." );
                 else
                     this.inputEventManager.UpdateModuleHandle( Assembly.GetExecutingAssembly() );
@@ -651,10 +651,10 @@ namespace RalriTec.Forms
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": Could not create inputEventManager." );
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": " + exception.Message );
             }
 
@@ -665,17 +665,17 @@ namespace RalriTec.Forms
                 if( this.deviceEventLogger == null )
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": Could not create deviceEventLogger." );
                 }
             }
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": Could not create deviceEventLogger." );
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": " + exception.Message );
             }
 
@@ -684,7 +684,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(dispose);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -738,7 +738,7 @@ namespace RalriTec.Forms
                 if( this.deviceEventLogger != null )
                 {
                     string line = "State" + DeviceEventLoggerDelimiter + "Close" + DeviceEventLoggerDelimiter + Application.ProductName;
-                    Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
+                    Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line );
                     this.WriteLine( string.Concat( deviceEventLogger.Delimiter, line ), "Application" );
                     this.deviceEventLogger.Dispose();
                     this.deviceEventLogger = null;
@@ -753,7 +753,7 @@ namespace RalriTec.Forms
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": " + exception.ToString() );
             }
         }
@@ -761,7 +761,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(initializeInputManagers);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             if( e.PropertyName != "SettingAudioFiles" )
@@ -779,7 +779,7 @@ namespace RalriTec.Forms
                 {
                     string message = ": BeginInvoke Exception: " + exception.ToString();
                     Debugging.TRACE_EVENT( TraceEventType.Error,
-                                           2,
+                                           Debugging.TraceEventId.Exception,
                                            methodName + message );
                 }
                 return;
@@ -789,7 +789,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(ralriTecForm_FormClosed);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -831,7 +831,7 @@ namespace RalriTec.Forms
             catch( Exception exception1 )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": " + exception1.Message );
             }
             try
@@ -841,7 +841,7 @@ namespace RalriTec.Forms
             catch( Exception exception2 )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                           2,
+                                           Debugging.TraceEventId.Exception,
                                            methodName + ": " + exception2.Message );
             }
         }
@@ -849,7 +849,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(showRalriTecFormBasicMode);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             this.basicMode = true;
@@ -865,7 +865,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(showRalriTecFormMain);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             this.basicMode = false;
@@ -880,7 +880,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(isUserAdmin);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
             try
             {
@@ -898,7 +898,7 @@ namespace RalriTec.Forms
                         DirectoryEntry childEntry = new DirectoryEntry(innerChild);
                         string name = System.Environment.MachineName + "\\" + childEntry.Name;
                         Debugging.TRACE_EVENT( TraceEventType.Critical,
-                                               16,
+                                               Debugging.TraceEventId.ProgramFlow,
                                                methodName + ": " + name );
                         if (name.ToLower() == user.Name.ToLower())
                         {
@@ -910,7 +910,7 @@ namespace RalriTec.Forms
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                       4,
+                                       Debugging.TraceEventId.Warning,
                                        methodName + ": " + exception.Message );
             }
 
@@ -920,7 +920,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(systemEvents_SessionSwitch);
             Debugging.TRACE_EVENT( TraceEventType.Critical,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName + ": " + e.Reason.ToString() );
             if( e == null )
                 return;
@@ -931,7 +931,7 @@ namespace RalriTec.Forms
             {
                 // LogOff
                 string line = e.Reason.ToString() + DeviceEventLoggerDelimiter + "UserLogout" + DeviceEventLoggerDelimiter + currentUserName + DeviceEventLoggerDelimiter + e.Reason.ToString();
-                Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
+                Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line );
                 this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
 
                 if( loginEnabled )
@@ -952,7 +952,7 @@ namespace RalriTec.Forms
                 if( loginEnabled )
                 {
                     string line = "Restarting" + DeviceEventLoggerDelimiter + "Update user configuration settings";
-                    Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
+                    Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line );
                     this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
                     if( this.ralriTecFormMain != null )
                     {
@@ -982,7 +982,7 @@ namespace RalriTec.Forms
             else
             {
                 string line = e.Reason.ToString();
-                Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line);
+                Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line);
                 this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application");
             }
         }
@@ -990,13 +990,13 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(systemEvents_SessionEnded);
             Debugging.TRACE_EVENT( TraceEventType.Critical,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName + ": " + e.Reason.ToString() );
             if( e == null )
                 return;
 
             string line = e.Reason.ToString() + DeviceEventLoggerDelimiter + currentUserName + DeviceEventLoggerDelimiter + e.Reason.ToString();
-            Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
+            Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line );
             this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
 
             if( e.Reason == SessionEndReasons.SystemShutdown )
@@ -1009,7 +1009,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(connect);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             if( deviceManager == null )
@@ -1024,14 +1024,14 @@ namespace RalriTec.Forms
             }
             catch( Exception exception )
             {
-                Debugging.TRACE_EVENT( TraceEventType.Warning, 4, methodName + ": " + exception.Message );
+                Debugging.TRACE_EVENT( TraceEventType.Warning, Debugging.TraceEventId.Warning, methodName + ": " + exception.Message );
             }
         }
         private void timerTraceLog_Elapsed( object sender, ElapsedEventArgs e )
         {
             const string methodName = className + "::" + nameof(timerTraceLog_Elapsed);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             try
@@ -1041,7 +1041,7 @@ namespace RalriTec.Forms
             }
             catch( Exception exception )
             {
-                Debugging.TRACE_EVENT( TraceEventType.Error, 2, methodName + ": " + exception.Message );
+                Debugging.TRACE_EVENT( TraceEventType.Error, Debugging.TraceEventId.Exception, methodName + ": " + exception.Message );
             }
             finally
             {
@@ -1063,7 +1063,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(reduceDirectorySize);
             Debugging.TRACE_EVENT(TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             System.Diagnostics.Stopwatch stopWatch = new System.Diagnostics.Stopwatch();
@@ -1074,21 +1074,21 @@ namespace RalriTec.Forms
                 if( size <= 0 )
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": size <= 0");
                     return;
                 }
                 if (string.IsNullOrEmpty(path))
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": path == null" );
                     return;
                 }
                 if( !Directory.Exists( path ) )
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": path does not exist: " + path);
                     return;
                 }
@@ -1097,7 +1097,7 @@ namespace RalriTec.Forms
                 if (dir == null)
                 {
                     Debugging.TRACE_EVENT( TraceEventType.Warning,
-                                           4,
+                                           Debugging.TraceEventId.Warning,
                                            methodName + ": DirectoryInfo == null: " + path );
                     return;
                 }
@@ -1109,7 +1109,7 @@ namespace RalriTec.Forms
                     return;
 
                 this.WriteLine( TraceEventType.Critical,
-                    8,
+                    Debugging.TraceEventId.UserAction,
                     "Directory size exceeded (MB): " + foldersize.ToString() + " > " + size.ToString() + "," + path, nameof(RalriTecFormSelector) );
 
                 if( extention == "*" || extention == "*.*" )
@@ -1138,27 +1138,27 @@ namespace RalriTec.Forms
                     if( fiOldestFile == null )
                         break;
 
-                    Debugging.TRACE_EVENT( TraceEventType.Critical, 8, "Deleting file: " + fiOldestFile.FullName );
+                    Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, "Deleting file: " + fiOldestFile.FullName );
                     File.Delete( fiOldestFile.FullName );
                     files = dir.EnumerateFiles("*", SearchOption.AllDirectories);
                     foldersize = files.Sum(fi => fi.Length) / 1000000;
                 }
 
                 this.WriteLine( TraceEventType.Critical,
-                    8,
+                    Debugging.TraceEventId.UserAction,
                     "New directory size (MB): " + foldersize.ToString() + "," + path, nameof(RalriTecFormSelector) );
             }
             catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
-                                       2,
+                                       Debugging.TraceEventId.Exception,
                                        methodName + ": " + exception.Message );
             }
             finally
             {
                 stopWatch.Stop();
                 Debugging.TRACE_EVENT( TraceEventType.Critical,
-                                       8,
+                                       Debugging.TraceEventId.UserAction,
                                        methodName + ": ElapsedMilliseconds: " + stopWatch.ElapsedMilliseconds.ToString() );
             }
 
@@ -1167,7 +1167,7 @@ namespace RalriTec.Forms
         {
             const string methodName = className + "::" + nameof(updateCurrentUser);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
-                                   16,
+                                   Debugging.TraceEventId.ProgramFlow,
                                    methodName );
 
             currentUser = WindowsIdentity.GetCurrent();
@@ -1176,7 +1176,7 @@ namespace RalriTec.Forms
                 currentUserName = currentUser.Name;
 
             string line = reason + DeviceEventLoggerDelimiter + "CurrentUser" + DeviceEventLoggerDelimiter + currentUserName + DeviceEventLoggerDelimiter + "IsAdmin" + DeviceEventLoggerDelimiter + isAdmin.ToString();
-            Debugging.TRACE_EVENT( TraceEventType.Critical, 8, methodName + line );
+            Debugging.TRACE_EVENT( TraceEventType.Critical, Debugging.TraceEventId.UserAction, methodName + line );
             this.WriteLine( string.Concat( DeviceEventLoggerDelimiter, line ), "Application" );
         }
         #endregion

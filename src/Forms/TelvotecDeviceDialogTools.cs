@@ -110,7 +110,7 @@ namespace RalriTec.Forms
         public TelvotecDeviceDialogTools() : base()
         {
             string modName = "::TelvotecDeviceDialogTools";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             InitializeComponent();
 
@@ -151,7 +151,7 @@ namespace RalriTec.Forms
         public override void SetNativeEnabled(bool enabled)
         {
             string modName = "::SetNativeEnabled";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             base.SetNativeEnabled(enabled);
             if (telvotecUserControlToolsAudio != null)
@@ -160,7 +160,7 @@ namespace RalriTec.Forms
         public void LoadAudioFileList()
         {
             string modName = "::LoadAudioFileList";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (telvotecUserControlToolsAudio != null)
                 telvotecUserControlToolsAudio.LoadAudioFileList();
@@ -168,7 +168,7 @@ namespace RalriTec.Forms
         public void LoadAudioPresetList()
         {
             string modName = "::LoadAudioPresetList";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (telvotecUserControlToolsAudioPresets != null)
                 telvotecUserControlToolsAudioPresets.LoadAudioPresets();
@@ -179,7 +179,7 @@ namespace RalriTec.Forms
         protected override void HandleDeviceChanged()
         {
             string modName = "::HandleDeviceChanged";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             try
             {
@@ -269,7 +269,7 @@ namespace RalriTec.Forms
             }
             catch (Exception ex)
             {
-                Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + modName + ": Exception: " + ex.ToString());
+                Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + modName + ": Exception: " + ex.ToString());
             }
             finally
             {
@@ -283,7 +283,7 @@ namespace RalriTec.Forms
         protected override void HandleDevicePropertyChanged()
         {
             string modName = "::HandleDevicePropertyChanged";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             base.HandleDevicePropertyChanged();
             if (this.TelvotecDevice == null)
@@ -303,7 +303,7 @@ namespace RalriTec.Forms
         protected override void OnClosed(EventArgs e)
         {
             string modName = "::OnClosed";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             base.OnClosed(e);
 
@@ -330,7 +330,7 @@ namespace RalriTec.Forms
         protected override void OnHelpButtonClicked(CancelEventArgs e)
         {
             string modName = "::OnHelpButtonClicked";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (this.tabControl != null && this.tabControl.SelectedTab == this.tabPageDebug)
             {
@@ -346,7 +346,7 @@ namespace RalriTec.Forms
         protected override void OnLoad(EventArgs e)
         {
             string modName = "::OnLoad";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             base.OnLoad(e);
 
@@ -368,7 +368,7 @@ namespace RalriTec.Forms
         protected override void OnShown(EventArgs e)
         {
             string modName = "::OnShown";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             base.OnShown(e);
 
@@ -382,7 +382,7 @@ namespace RalriTec.Forms
         private void hideTabPage(TabPage tabPage)
         {
             string modName = "::hideTabPage";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (tabControl.TabPages.Contains(tabPage))
                 tabControl.TabPages.Remove(tabPage);
@@ -390,7 +390,7 @@ namespace RalriTec.Forms
         private void showTabPage(TabPage tabPage, int index)
         {
             string modName = "::showTabPage";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (tabControl.TabPages.Contains(tabPage))
                 return;
@@ -399,7 +399,7 @@ namespace RalriTec.Forms
         private void insertTabPage(TabPage tabPage, int index)
         {
             string modName = "::insertTabPage";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (tabControl.TabPages.Contains(tabPage))
                 return;
@@ -420,7 +420,7 @@ namespace RalriTec.Forms
         private void swapTabPages(TabPage tabPage1, TabPage tabPage2)
         {
             string modName = "::swapTabPages";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (!tabControl.TabPages.Contains(tabPage1) || !tabControl.TabPages.Contains(tabPage2))
                 throw new ArgumentException("TabPages must be in the TabControls TabPageCollection.");
@@ -433,7 +433,7 @@ namespace RalriTec.Forms
         private void setAudioStreamer(IAudioStreamerDevice value)
         {
             string modName = "::setAudioStreamer";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             audioStreamer = value;
 
@@ -447,7 +447,7 @@ namespace RalriTec.Forms
         private void initializeAudioStreamerControlData(Control control)
         {
             string modName = "::initializeAudioStreamerControlData";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (control is AudioStreamerControls.UserControls.IAudioStreamerUserControl)
             {
@@ -474,7 +474,7 @@ namespace RalriTec.Forms
         private void setBarionet(IDiscreteIoDevice value)
         {
             string modName = "::setBarionet";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             barionet = value;
 
@@ -486,7 +486,7 @@ namespace RalriTec.Forms
         private void initializeBarionetControlData(Control control)
         {
             string modName = "::initializeBarionetControlData";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (control is IoDeviceControls.UserControls.DiscreteIoDeviceUserControl)
             {
@@ -519,7 +519,7 @@ namespace RalriTec.Forms
         private void telvotecUserControlToolsAudio_AudioFileListChanged(object sender, EventArgs e)
         {
             string modName = "::telvotecUserControlToolsAudio_AudioFileListChanged";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (this.AudioFileListChanged != null)
                 this.AudioFileListChanged(this, e);
@@ -527,7 +527,7 @@ namespace RalriTec.Forms
         private void telvotecUserControlToolsAudio_SelectedAudioFileChanged(object sender, EventArgs e)
         {
             string modName = "::telvotecUserControlToolsAudio_SelectedAudioFileChanged";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (this.SelectedAudioFileChanged != null)
                 this.SelectedAudioFileChanged(this, e);
@@ -536,7 +536,7 @@ namespace RalriTec.Forms
         private void tabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
             string modName = "::tabControl_SelectedIndexChanged";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (this.tabControl == null || this.tabControl.SelectedTab != tabPageDebug)
                 return;
@@ -550,14 +550,14 @@ namespace RalriTec.Forms
                 MessageBoxIcon icon = MessageBoxIcon.Warning;
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
                 this.ShowMessageDialog(message, caption, buttons, icon);
-                Debugging.TRACE_EVENT(TraceEventType.Warning, 4, className + modName + ": Test mode accepted");
+                Debugging.TRACE_EVENT(TraceEventType.Warning, Debugging.TraceEventId.Warning, className + modName + ": Test mode accepted");
             }
         }
 
         private void userControlNormalizer_AddAudioFileToDropDownList(object sender, EventArgs e)
         {
             string modName = "::userControlNormalizer_AddAudioFileToDropDownList";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (string.IsNullOrEmpty(this.userControlNormalizer.OutputFilePathFull))
                 return;
@@ -585,7 +585,7 @@ namespace RalriTec.Forms
         private void telvotecUserControlToolsAudio_PlayAudio(object sender, EventArgs e)
         {
             string modName = "::telvotecUserControlToolsAudioPresets_PlayAudio";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + modName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (this.PlayAudio != null)
                 this.PlayAudio(sender, e);

@@ -70,7 +70,7 @@ namespace RalriTec.ToolStrips
 		{
 			const string MethodName = "::RalriTecToolStripDevice";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
@@ -86,7 +86,7 @@ namespace RalriTec.ToolStrips
 		{
 			const string MethodName = "::Disable";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			SetControlEnableState(this, true);
 
@@ -119,7 +119,7 @@ namespace RalriTec.ToolStrips
 		{
 			const string MethodName = "::Enable";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			if (Telvotec == null)
 			{

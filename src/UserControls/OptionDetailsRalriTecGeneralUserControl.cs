@@ -77,7 +77,7 @@ namespace RalriTec.UserControls
         public OptionDetailsRalriTecGeneralUserControl()
         {
             var funcName = "::OptionDetailsRalriTecGeneralUserControl";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + funcName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + funcName);
             InitializeComponent();
         }
 
@@ -88,7 +88,7 @@ namespace RalriTec.UserControls
         public override void LoadOptionSettings()
         {
             var funcName = "::LoadOptionSettings";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + funcName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + funcName);
             base.LoadOptionSettings();
 
             // TerminateAudioStream Options
@@ -102,13 +102,13 @@ namespace RalriTec.UserControls
             }
             catch (Exception ex)
             {
-                Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + funcName + ": Error loading option settings: " + ex.ToString());
+                Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + funcName + ": Error loading option settings: " + ex.ToString());
             }
         }
         public override void SaveOptionSettings()
         {
             var funcName = "::SaveOptionSettings";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + funcName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + funcName);
             try
             {
                 CommonLibrary.DataManager.Instance.SettingMulticastTimeToLive = this.MulticastTtl;
@@ -140,13 +140,13 @@ namespace RalriTec.UserControls
             }
             catch (Exception ex)
             {
-                Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + funcName + ": Error saving option settings: " + ex.ToString());
+                Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + funcName + ": Error saving option settings: " + ex.ToString());
             }
         }
         public override void RestoreDefaultOptionSettings()
         {
             var funcName = "::RestoreDefaultOptionSettings";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + funcName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + funcName);
 
             // TerminateAudioStream Options
             this.userControlTerminateAudioStreamOptions.RestoreDefaultOptionSettings();
@@ -161,7 +161,7 @@ namespace RalriTec.UserControls
             }
             catch (Exception ex)
             {
-                Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + funcName + ": Error restoring default option settings: " + ex.ToString());
+                Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + funcName + ": Error restoring default option settings: " + ex.ToString());
             }
 
             base.RestoreDefaultOptionSettings();
@@ -173,14 +173,14 @@ namespace RalriTec.UserControls
         private void buttonChange_Click(object sender, EventArgs e)
         {
             var funcName = "::buttonChange_Click";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + funcName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + funcName);
 
             DialogLogin dialogLogin = new DialogLogin();
             if (dialogLogin.ShowDialog() == DialogResult.OK &&
                 dialogLogin.ValidLogin)
             {
                 var infoString = ": Login succeeded!";
-                Debugging.TRACE_EVENT(TraceEventType.Information, 8, className + funcName + infoString);
+                Debugging.TRACE_EVENT(TraceEventType.Information, Debugging.TraceEventId.UserAction, className + funcName + infoString);
                 this.textBoxNumericInputVolumeLimit.ReadOnly = false;
                 buttonChange.Enabled = false;
             }

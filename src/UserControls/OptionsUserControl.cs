@@ -54,7 +54,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::OptionsAndSettingsUserControl";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			// Required for Windows Form Designer support
 			InitializeComponent();
@@ -78,7 +78,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::GetOptionDetailsGeneralEnvironmentUserControl";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			return new OptionDetailsRalriTecGeneralEnvironmentUserControl();
 		}
@@ -90,7 +90,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::GetOptionDetailsDeviceGeneralUserControl";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			return new OptionDetailsRalriTecGeneralUserControl();
 		}
@@ -102,7 +102,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::GetOptionDetailsInformationServerUserControl";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			return new TelvotecControls.UserControls.Options.OptionDetailsInformationServerUserControl
 			{
@@ -114,7 +114,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::RestoreDefaultOptionSettings";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			// Save some things we don't want overwritten
 			var saveMulticastList = new StringCollection();
@@ -149,7 +149,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::OnLoad";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			base.OnLoad(e);
 
@@ -220,7 +220,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::TreeViewOptions_AfterSelect";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			// When changing this method one must switch to the GUI thread as all
 			// GUI triggers are forbidden outside this thread otherwise.
@@ -233,7 +233,7 @@ namespace RalriTec.UserControls
 				catch (Exception exception)
 				{
 					var error = ": BeginInvoke Exception: " + exception;
-					Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + MethodName + error);
+					Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName + error);
 				}
 			}
 			else
@@ -246,7 +246,7 @@ namespace RalriTec.UserControls
 		{
 			const string MethodName = "::selectOptionDetailsUserControl";
 
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			try
 			{
@@ -323,7 +323,7 @@ namespace RalriTec.UserControls
 			catch (Exception exception)
 			{
 				var error = ": Exception: " + exception;
-				Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + MethodName + error);
+				Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName + error);
 			}
 		}
 
@@ -334,7 +334,7 @@ namespace RalriTec.UserControls
 		private void optionDetailsAudioStreamerUserControl_ManagePresetList(object sender, EventArgs e)
 		{
 			const string MethodName = "::optionDetailsAudioStreamerUserControl_ManagePresetList";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			try
 			{
@@ -346,7 +346,7 @@ namespace RalriTec.UserControls
 			}
 			catch (Exception)
 			{
-				Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + MethodName);
+				Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName);
 				// Fail gracefully!
 				return;
 			}

@@ -75,7 +75,7 @@ namespace RalriTec.UserControls {
                } else if (device is ITelvotecIoDevice) {
                   telvotecDevicePropertiesDeviceList.TelvotecType += " " + TelvotecDeviceTypes.IO_DEVICE.ToString().Replace('_', ' ');
                } else {
-                  CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Warning, 4, className + methodName + ": TELVOTEC type not supported");
+                  CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Warning, CommonLibrary.Debugging.TraceEventId.Warning, className + methodName + ": TELVOTEC type not supported");
                }
             }
          }
@@ -176,7 +176,7 @@ namespace RalriTec.UserControls {
 
             addDiscoveredDevice(telvotecDevice);
          } catch (Exception e) {
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + methodName + ": " + e.Message);
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Error, CommonLibrary.Debugging.TraceEventId.Exception, className + methodName + ": " + e.Message);
          }
       } /* AddDiscoveredDevice */
 

@@ -53,7 +53,7 @@ namespace RalriTec.UserControls
         public RalriTecManagerDataGridView()
         {
             string methodName = "::" + className;
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             InitializeComponent();
             initializeProperties();
         }
@@ -61,7 +61,7 @@ namespace RalriTec.UserControls
         protected override void AddDeviceToControl(IDiscoveryResponse discoveryResponse)
         {
             string methodName = "::AddDeviceToControl";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             TelvotecMnsDevice device = null;
 
             if (discoveryResponse is MikroTikDiscoveryResponse)
@@ -85,7 +85,7 @@ namespace RalriTec.UserControls
         protected override void AddDeviceToControl(ICommunicationsDevice device)
         {
             string methodName = "::AddDevice(CommonLibrary.Devices.ICommunicationsDevice)";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             bindingList.Add(device as ITelvotecDevice);
             base.AddDeviceToControl(device);
         }
@@ -93,7 +93,7 @@ namespace RalriTec.UserControls
         protected void AddNewDevice()
         {
             string methodName = "::AddNewDevice";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if (DeviceManager == null)
             {
                 return;
@@ -112,7 +112,7 @@ namespace RalriTec.UserControls
         protected override bool CheckForDevicePropertyChange()
         {
             string methodName = "::CheckForDevicePropertyChange";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if (base.CheckForDevicePropertyChange())
             {
                 return (true);
@@ -157,7 +157,7 @@ namespace RalriTec.UserControls
         protected override void DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
         {
             string methodName = "::DataBindingComplete";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
 
             for (int rowIndex = 0; rowIndex < dataGridViewDeviceList.Rows.Count; rowIndex++)
             {
@@ -174,7 +174,7 @@ namespace RalriTec.UserControls
         protected override ContextMenuStrip GetNewDeviceContextMenuStrip()
         {
             string methodName = "::GetNewDeviceContextMenuStrip";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             ContextMenuStrip newContextMenuStrip = new ContextMenuStrip(new System.ComponentModel.Container());
             System.Windows.Forms.ToolStripMenuItem newToolStripMenuItem = null;
 
@@ -203,7 +203,7 @@ namespace RalriTec.UserControls
         protected override void CreateContextMenuStripHitTestNone()
         {
             string methodName = "::CreateContextMenuStripHitTestNone";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             ContextMenuStripHitTestNone = new ContextMenuStrip(new System.ComponentModel.Container());
             ToolStripMenuItem newToolStripMenuItem;
 
@@ -230,10 +230,10 @@ namespace RalriTec.UserControls
         protected override void OnChangeMulticastGroupSubscription(EventArgs e)
         {
             string methodName = "::OnChangeMulticastGroupSubscription";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if (DeviceManager == null)
             {
-                Debugging.TRACE_EVENT(TraceEventType.Error, 2,
+                Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception,
                     className + methodName +": null SelectedNetworkDevice.");
                 return;
             }
@@ -242,7 +242,7 @@ namespace RalriTec.UserControls
 
             if (device == null)
             {
-                Debugging.TRACE_EVENT(TraceEventType.Error, 2, className + methodName +
+                Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName +
                     ": SelectedDevice is not TelvotecLibrary.Devices.TelvotecDevice");
                 return;
             }
@@ -262,7 +262,7 @@ namespace RalriTec.UserControls
         protected override void HandleSelectedDeviceChanged()
         {
             string methodName = "::HandleSelectedDeviceChanged";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             base.HandleSelectedDeviceChanged();
             if (controlDeviceDialogMessageConsoleTelvotec != null)
             {
@@ -273,7 +273,7 @@ namespace RalriTec.UserControls
         protected override void OnLoad(EventArgs e)
         {
             string methodName = "::OnLoad";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             base.OnLoad(e);
 
             if (CommonControls.Properties.Settings.Default.SettingTestMode)
@@ -285,7 +285,7 @@ namespace RalriTec.UserControls
         private void initializeProperties()
         {
             string methodName = "::initializeProperties";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             eventHandlerToolStripMenuItemAddNewDeviceClick = new EventHandler(this.toolStripMenuItemAddNewDevice_Click);
             eventHandlerToolStripMenuItemRefreshDeviceListClick = new EventHandler(this.toolStripMenuItemRefreshDeviceList_Click);
 
@@ -384,7 +384,7 @@ namespace RalriTec.UserControls
         private void toolStripMenuItemAddNewDevice_Click(object sender, EventArgs e)
         {
             string methodName = "::toolStripMenuItemAddNewDevice_Click";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if ((sender is ToolStripDropDownItem) == false)
             {
                 return;
@@ -398,7 +398,7 @@ namespace RalriTec.UserControls
             }
             else
             {
-                Debugging.TRACE_EVENT(TraceEventType.Warning, 4, className + methodName +
+                Debugging.TRACE_EVENT(TraceEventType.Warning, Debugging.TraceEventId.Warning, className + methodName +
                     ": unknown context menu strip text: " + toolStripItem.Text);
             }
         }
@@ -406,7 +406,7 @@ namespace RalriTec.UserControls
         private void toolStripMenuItemRefreshDeviceList_Click(object sender, EventArgs e)
         {
             string methodName = "::toolStripMenuItemRefreshDeviceList_Click";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if ((sender is ToolStripDropDownItem) == false)
             {
                 return;
@@ -416,7 +416,7 @@ namespace RalriTec.UserControls
             if ((toolStripItem.Text != ContextMenuStripHitTestNoneStrings[(int)ContextMenuStripHitTestNoneItems.Search_For_Devices]) &&
                 (toolStripItem.Text != CommonControls.StringResourceManager.Instance.Cancel))
             {
-                Debugging.TRACE_EVENT(TraceEventType.Warning, 4, className + methodName +
+                Debugging.TRACE_EVENT(TraceEventType.Warning, Debugging.TraceEventId.Warning, className + methodName +
                     ": unknown context menu strip text: " + toolStripItem.Text);
             }
         }
@@ -424,7 +424,7 @@ namespace RalriTec.UserControls
         private void buttonConsole_Click(object sender, EventArgs e)
         {
             string methodName = "::buttonConsole_Click";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if (DeviceManager == null)
             {
                 return;
@@ -447,7 +447,7 @@ namespace RalriTec.UserControls
         private void controlDeviceDialogMessageConsoleTelvotec_FormClosed(object sender, FormClosedEventArgs e)
         {
             string methodName = "::controlDeviceDialogMessageConsoleTelvotec_FormClosed";
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + methodName);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             if (controlDeviceDialogMessageConsoleTelvotec != null)
             {
                 controlDeviceDialogMessageConsoleTelvotec.Dispose();

@@ -53,7 +53,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::TelvotecUserControlToolsDebug";
             //
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             this.InitializeComponent();
             //
@@ -75,7 +75,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::Disable";
             //
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             this.SetControlEnableState(this.audioAmplifierUserControlRegisters0, false);
             this.SetControlEnableState(this.audioAmplifierUserControlRegisters1, false);
@@ -117,7 +117,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::Enable";
             //
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             if ((this.TelvotecDevice == null) ||	
                 (this.TelvotecDevice.NotConnected))
@@ -177,7 +177,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::HandleDeviceChanged";
             //
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             bool changed = false;
             //
@@ -217,7 +217,7 @@ namespace RalriTec.UserControls
 		{
             String TRACE_FOOTER = "::OnLayout";
 			//
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_FOOTER);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_FOOTER);
 			//
 			base.OnLayout(e);
             //
@@ -231,7 +231,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_FOOTER = "::OnVisibleChanged";
             //
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_FOOTER);
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_FOOTER);
             //
             base.OnVisibleChanged(e);
             //
@@ -251,7 +251,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::dispose";
             //
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             // lets free up memory if we can
             if ((this.controlDeviceDialogMessageConsoleTelvotec != null) && (!this.controlDeviceDialogMessageConsoleTelvotec.IsDisposed))
@@ -270,7 +270,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::setControlEnableState";
             //
-            Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             if (control is TabControl)
             {
@@ -319,7 +319,7 @@ namespace RalriTec.UserControls
         {
             const String TRACE_HEADER = "::buttonConsoleTelvotec_Click";
             //
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             if (this.controlDeviceDialogMessageConsoleTelvotec == null)
             {
@@ -387,7 +387,7 @@ namespace RalriTec.UserControls
         {
             const String TRACE_HEADER = "::buttonEvents_Click";
             //
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             if (this.eventLoggerFormViewer == null)
             {
@@ -414,7 +414,7 @@ namespace RalriTec.UserControls
         {
             String TRACE_HEADER = "::form_FormClosed";
             //
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + TRACE_HEADER);
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             if(sender==null)
                 return;

@@ -25,7 +25,7 @@ namespace RalriTec.UserControls
 			: base()
 		{
 			const string MethodName = "::UserControlAboutRalriTec";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			// This call is required by the Windows Form Designer.
 			InitializeComponent();
@@ -38,7 +38,7 @@ namespace RalriTec.UserControls
 		protected override string GetAssemblyTitleAttribute()
 		{
 			const string MethodName = "::GetAssemblyTitleAttribute";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			var attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyTitleAttribute), false);
 
@@ -57,7 +57,7 @@ namespace RalriTec.UserControls
 		protected override string GetAssemblyVersionAttribute()
 		{
 			const string MethodName = "::GetAssemblyVersionAttribute";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			return Assembly.GetExecutingAssembly().GetName().Version.ToString();
 		}
@@ -65,7 +65,7 @@ namespace RalriTec.UserControls
 		protected override string GetAssemblyDescriptionAttribute()
 		{
 			const string MethodName = "::GetAssemblyDescriptionAttribute";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			var attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
 			if (attributes.Length == 0)
@@ -78,7 +78,7 @@ namespace RalriTec.UserControls
 		protected override string GetAssemblyProductAttribute()
 		{
 			const string MethodName = "::GetAssemblyProductAttribute";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			var attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyProductAttribute), false);
 			if (attributes.Length == 0)
@@ -91,7 +91,7 @@ namespace RalriTec.UserControls
 		protected override string GetAssemblyCopyrightAttribute()
 		{
 			const string MethodName = "::GetAssemblyCopyrightAttribute";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			var attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false);
 			if (attributes.Length == 0)
@@ -104,7 +104,7 @@ namespace RalriTec.UserControls
 		protected override string GetAssemblyCompanyAttribute()
 		{
 			const string MethodName = "::GetAssemblyCompanyAttribute";
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, 16, className + MethodName);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 
 			var attributes = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(AssemblyCompanyAttribute), false);
 			if (attributes.Length == 0)
