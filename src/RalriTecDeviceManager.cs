@@ -63,7 +63,7 @@ namespace RalriTec
       }
 
       // add to the collection
-      base.AddDevice(device as ICommunicationsDevice);
+      base.AddDevice(device);
     }
 
     protected override void HandleDiscoveryCompleted(RunWorkerCompletedEventArgs e)
@@ -128,7 +128,7 @@ namespace RalriTec
                 break;
               }
             }
-            tmpDiscoveryResponseList.Add(telvotecDevice as ICommunicationsDevice);
+            tmpDiscoveryResponseList.Add(telvotecDevice);
           }
         }
 

@@ -63,7 +63,7 @@ namespace RalriTec
         device = new TelvotecMnsDevice(discoveryResponse);
       }
 
-      base.AddDevice(device as ICommunicationsDevice);
+      base.AddDevice(device);
     }
 
     protected override void HandleDiscoveryCompleted(RunWorkerCompletedEventArgs e)
@@ -131,7 +131,7 @@ namespace RalriTec
                 break;
               }
             }
-            tmpDiscoveryResponseList.Add(telvotecDevice as ICommunicationsDevice);
+            tmpDiscoveryResponseList.Add(telvotecDevice);
           }
         }
 

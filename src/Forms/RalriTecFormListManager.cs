@@ -404,18 +404,18 @@ namespace RalriTec.Forms
                     TelvotecMnsDevice mnsDevice = new TelvotecMnsDevice(TelvotecDeviceTypes.TELVOTEC_500X);
 
                     // Initialize.
-                    ((TelvotecNetworkDevice)mnsDevice).RemoteIpAddress = ip;
-                    ((TelvotecNetworkDevice)mnsDevice).RemotePort = streamPort;
-                    ((TelvotecNetworkDevice)mnsDevice).WebPagePort = 0;
+                    mnsDevice.RemoteIpAddress = ip;
+                    mnsDevice.RemotePort = streamPort;
+                    mnsDevice.WebPagePort = 0;
 
                     // Initialize.
-                    ((TelvotecNetworkAudioDevice)mnsDevice).AudioStreamer.RemotePort = streamPort;
-                    ((TelvotecNetworkAudioDevice)mnsDevice).AudioStreamer.WebPagePort = 0;
+                    mnsDevice.AudioStreamer.RemotePort = streamPort;
+                    mnsDevice.AudioStreamer.WebPagePort = 0;
                     
                     //  Cast and update the streamer.
-                    if (((TelvotecNetworkAudioDevice)mnsDevice).AudioStreamer is AudioStreamerLibrary.Devices.BarixStreamingDevice)
+                    if (mnsDevice.AudioStreamer is AudioStreamerLibrary.Devices.BarixStreamingDevice)
                     {
-                        AudioStreamerLibrary.Devices.BarixStreamingDevice streamingDevice = ((TelvotecNetworkAudioDevice)mnsDevice).AudioStreamer as AudioStreamerLibrary.Devices.BarixStreamingDevice;
+                        AudioStreamerLibrary.Devices.BarixStreamingDevice streamingDevice = mnsDevice.AudioStreamer as AudioStreamerLibrary.Devices.BarixStreamingDevice;
 
                         streamingDevice.ControlPort = controlPort;
                         streamingDevice.RtpStreamPort = streamPort;

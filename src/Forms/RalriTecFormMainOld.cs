@@ -630,7 +630,7 @@ namespace RalriTec.Forms
                 userControlMicrophoneSettings.DirectionsText += Environment.NewLine + Environment.NewLine + "Note: Windows XP users must use the Windows mixer to select the microphone.";
             }
 
-            DeviceManager = (IDeviceManager)new RalriTecGroupManager();
+            DeviceManager = new RalriTecGroupManager();
         }
 
 
