@@ -50,10 +50,10 @@ namespace RalriTec
         }
 
         // make sure only single instance of the application is running
-        bool lpExistingMutex = true;
+        bool createdNew = true;
         string mutexName = "RalriTecFormSelector";
-        formMutex = new Mutex(true, mutexName, out lpExistingMutex);
-        if (lpExistingMutex == false)
+        formMutex = new Mutex(true, mutexName, out createdNew);
+        if (createdNew == false)
         {
           Debugging.TRACE_EVENT(System.Diagnostics.TraceEventType.Warning, (int)Debugging.TraceId.TRACE_WARNING,
             routine + ": Mutex already exists: " + mutexName);

@@ -421,7 +421,7 @@ namespace RalriTec.Forms
     /// <param name="e">The event arguments.</param>
     protected override void HandleDeviceManagerAutomationEventsChanged(object sender, System.EventArgs e)
     {
-      const string methodName = "::HandleDeviceManagerAutomationEventActiveStateChanged";
+      const string methodName = "::HandleDeviceManagerAutomationEventsChanged";
 
       Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
 
@@ -548,7 +548,7 @@ namespace RalriTec.Forms
     /// <param name="e">The event arguments.</param>
     protected override void HandleDeviceManagerAutomationEventActiveStateChanged(object sender, System.EventArgs e)
     {
-      const string methodName = "::HandleDeviceManagerAutomationActionExecuted";
+      const string methodName = "::HandleDeviceManagerAutomationEventActiveStateChanged";
 
       Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
 

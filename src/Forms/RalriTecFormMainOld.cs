@@ -120,7 +120,7 @@ namespace RalriTec.Forms
         /// </summary>
         protected override void HandleRoutingSchemeChanged()
         {
-            string methodName = className + "::UpdateStreamerDevice";
+            string methodName = className + "::HandleRoutingSchemeChanged";
 
             Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TRACE_TAG_METHOD_START, methodName);
 

@@ -108,8 +108,8 @@ namespace RalriTec.Forms
                 try
                 {
                     System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration( ConfigurationUserLevel.PerUserRoamingAndLocal );
-                    string path1 = config.FilePath;
-                    string folder = path1.Substring(0, path1.LastIndexOf('\\'));
+                    string configFilePath = config.FilePath;
+                    string folder = configFilePath.Substring(0, configFilePath.LastIndexOf('\\'));
                     if (!Directory.Exists(folder))
                     {
                         string line = "Invalid application configuration file: " + folder;
@@ -121,13 +121,13 @@ namespace RalriTec.Forms
                         return;
                     }
                 }
-                catch( Exception exception2)
+                catch( Exception exception)
                 {
                     string line = "Invalid application configuration file: ";
                     Debugging.TRACE_EVENT( TraceEventType.Error,
                                            Debugging.TraceEventId.Exception,
-                                           methodName + ": " + line + Environment.NewLine + exception2.ToString() );
-                    ShowErrorDialog(line + exception2.Message);
+                                           methodName + ": " + line + Environment.NewLine + exception.ToString() );
+                    ShowErrorDialog(line + exception.Message);
                     Close();
                     return;
                 }
@@ -153,27 +153,27 @@ namespace RalriTec.Forms
                 Debugging.TRACE_EVENT( TraceEventType.Error,
                                        Debugging.TraceEventId.Exception,
                                        methodName + ": Exception: " + exception.ToString() );
-                string line1 = string.Empty;
+                string line = string.Empty;
                 if( exception.Message.Contains( "AxInterop.AXISMEDIACONTROLLib" ) )
                 {
-                    line1 = "The following file was not found: AxInterop.AXISMEDIACONTROLLib.dll" + Environment.NewLine + "Please install AXIS Media Control SDK.";
+                    line = "The following file was not found: AxInterop.AXISMEDIACONTROLLib.dll" + Environment.NewLine + "Please install AXIS Media Control SDK.";
                 }
                 else if( exception.Message.Contains( "Interop.AXISMEDIACONTROLLib" ) )
                 {
-                    line1 = "The following file was not found: Interop.AXISMEDIACONTROLLib.dll" + Environment.NewLine + "Please install AXIS Media Control SDK.";
+                    line = "The following file was not found: Interop.AXISMEDIACONTROLLib.dll" + Environment.NewLine + "Please install AXIS Media Control SDK.";
                 }
                 else if( exception.Message.Contains( "Microsoft.DirectX" ) )
                 {
-                    line1 = "An error occurred while trying to locate Microsoft DirectX. Please install Microsoft DirectX.";
+                    line = "An error occurred while trying to locate Microsoft DirectX. Please install Microsoft DirectX.";
                 }
                 else
                 {
-                    line1 = exception.ToString();
+                    line = exception.ToString();
                 }
                 string caption = StringResourceManager.Instance.Error;
                 MessageBoxIcon icon = MessageBoxIcon.Hand;
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                MessageBox.Show( line1, caption, buttons, icon );
+                MessageBox.Show( line, caption, buttons, icon );
                 Close();
                 return;
             }
@@ -759,7 +759,7 @@ namespace RalriTec.Forms
         }
         private void audioStreamerLibraryDataManager_PropertyChanged( object sender, PropertyChangedEventArgs e )
         {
-            const string methodName = className + "::" + nameof(initializeInputManagers);
+            const string methodName = className + "::" + nameof(audioStreamerLibraryDataManager_PropertyChanged);
             Debugging.TRACE_EVENT( TraceEventType.Verbose,
                                    Debugging.TraceEventId.ProgramFlow,
                                    methodName );
@@ -828,21 +828,21 @@ namespace RalriTec.Forms
                 if( !this.Restarting )
                     this.Restarting = restarting;
             }
-            catch( Exception exception1 )
+            catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
                                        Debugging.TraceEventId.Exception,
-                                       methodName + ": " + exception1.Message );
+                                       methodName + ": " + exception.Message );
             }
             try
             {
                 this.Close();
             }
-            catch( Exception exception2 )
+            catch( Exception exception )
             {
                 Debugging.TRACE_EVENT( TraceEventType.Error,
                                            Debugging.TraceEventId.Exception,
-                                           methodName + ": " + exception2.Message );
+                                           methodName + ": " + exception.Message );
             }
         }
         private void showRalriTecFormBasicMode()

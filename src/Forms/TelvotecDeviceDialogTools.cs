@@ -584,7 +584,7 @@ namespace RalriTec.Forms
 
         private void telvotecUserControlToolsAudio_PlayAudio(object sender, EventArgs e)
         {
-            string modName = "::telvotecUserControlToolsAudioPresets_PlayAudio";
+            string modName = "::telvotecUserControlToolsAudio_PlayAudio";
             Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + modName);
 
             if (this.PlayAudio != null)

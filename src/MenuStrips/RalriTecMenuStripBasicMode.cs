@@ -443,7 +443,7 @@ namespace RalriTec.MenuStrips
       }
     }
 
-    [Description("Gets/sets the toolStripMenuItemDevice.Text value")]
+    [Description("Gets/sets the toolStripMenuItemMode.Text value")]
     [Category("Values")]
     [DefaultValue("Mode")]
     public String ToolStripMenuItemModeText

@@ -52,7 +52,7 @@ namespace RalriTec.UserControls
 		public OptionsUserControl()
 			: base()
 		{
-			const string MethodName = "::OptionsAndSettingsUserControl";
+			const string MethodName = "::OptionsUserControl";
 
 			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + MethodName);
 

@@ -91,20 +91,20 @@ namespace RalriTec.UserControls {
          CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, CommonLibrary.Debugging.TraceSwitches.UserControlClasses,
             className + methodName);
 
-         ITelvotecBase radDevice = null;
+         ITelvotecBase telvotecDevice = null;
 
          TelvotecDeviceTypes deviceType = TelvotecNxtDevice.GetTelvotecDeviceType(discoveryResponse);
          if (deviceType == TelvotecDeviceTypes.PAN_TILT) {
-            radDevice = new TelvotecRxDevice(discoveryResponse);
+            telvotecDevice = new TelvotecRxDevice(discoveryResponse);
          } else if ((deviceType == TelvotecDeviceTypes.SOUT_SRC) || (deviceType == TelvotecDeviceTypes.LRADx_Wave)) {
-            radDevice = new TelvotecMnsDevice(discoveryResponse);
+            telvotecDevice = new TelvotecMnsDevice(discoveryResponse);
          } else if (deviceType == TelvotecDeviceTypes.IO_DEVICE) {
-            radDevice = new TelvotecIoDevice(discoveryResponse);
+            telvotecDevice = new TelvotecIoDevice(discoveryResponse);
          } else {
-            radDevice = new TelvotecMnsDevice(discoveryResponse);
+            telvotecDevice = new TelvotecMnsDevice(discoveryResponse);
          }
 
-         base.AddDeviceToControl(radDevice);
+         base.AddDeviceToControl(telvotecDevice);
       } /* addDeviceToControl */
 
       /// <summary>
@@ -184,13 +184,13 @@ namespace RalriTec.UserControls {
       /// the device list has changed
       /// </summary>
       protected override void HandleDeviceListChanged() {
-         string methodName = "::HandleDeviceListChange";
+         string methodName = "::HandleDeviceListChanged";
          CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, CommonLibrary.Debugging.TraceSwitches.UserControlClasses,
             className + methodName);
 
          networkDevicePropertiesDeviceList.Clear();
          base.HandleDeviceListChanged();
-      } /* HandleDeviceListChange */
+      } /* HandleDeviceListChanged */
 
       #region private methods
 

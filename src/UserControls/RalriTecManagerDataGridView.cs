@@ -84,7 +84,7 @@ namespace RalriTec.UserControls
 
         protected override void AddDeviceToControl(ICommunicationsDevice device)
         {
-            string methodName = "::AddDevice(CommonLibrary.Devices.ICommunicationsDevice)";
+            string methodName = "::AddDeviceToControl(CommonLibrary.Devices.ICommunicationsDevice)";
             Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + methodName);
             bindingList.Add(device as ITelvotecDevice);
             base.AddDeviceToControl(device);
