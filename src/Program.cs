@@ -112,11 +112,11 @@ namespace RalriTec
       }
 
       // display a dialog asking if user wants to bring running process to the foreground
-      string messageString = "Another instance of " + name + " is running. Would you like to switch to that process?";
-      string captionString = name + " Is Already Running";
-      MessageBoxIcon bitmapEnum = MessageBoxIcon.Asterisk;
-      MessageBoxButtons buttonsEnum = MessageBoxButtons.YesNo;
-      Form form = new MessageDialog(messageString, captionString, buttonsEnum, bitmapEnum);
+      string message = "Another instance of " + name + " is running. Would you like to switch to that process?";
+      string caption = name + " Is Already Running";
+      MessageBoxIcon icon = MessageBoxIcon.Asterisk;
+      MessageBoxButtons buttons = MessageBoxButtons.YesNo;
+      Form form = new MessageDialog(message, caption, buttons, icon);
       form.StartPosition = FormStartPosition.CenterScreen;
       DialogResult result = form.ShowDialog();
       if (result != DialogResult.Yes)

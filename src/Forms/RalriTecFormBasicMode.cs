@@ -1706,9 +1706,7 @@ namespace RalriTec.Forms
         }
         catch (Exception ex)
         {
-          string sException = ": BeginInvoke Exception: " + ex.ToString();
-
-          Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName + sException);
+          Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName + ": BeginInvoke Exception: " + ex.ToString());
         }
 
         return;
@@ -1764,9 +1762,7 @@ namespace RalriTec.Forms
         }
         catch (Exception ex)
         {
-          string sException = ": BeginInvoke Exception: " + ex.ToString();
-
-          Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName + sException);
+          Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName + ": BeginInvoke Exception: " + ex.ToString());
         }
 
         return;
@@ -1820,9 +1816,7 @@ namespace RalriTec.Forms
         }
         catch (Exception ex)
         {
-          string sException = ": BeginInvoke Exception: " + ex.ToString();
-
-          Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName + sException);
+          Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + methodName + ": BeginInvoke Exception: " + ex.ToString());
         }
 
         return;

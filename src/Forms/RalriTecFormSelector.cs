@@ -777,10 +777,9 @@ namespace RalriTec.Forms
                 }
                 catch( Exception exception )
                 {
-                    string message = ": BeginInvoke Exception: " + exception.ToString();
                     Debugging.TRACE_EVENT( TraceEventType.Error,
                                            Debugging.TraceEventId.Exception,
-                                           methodName + message );
+                                           methodName + ": BeginInvoke Exception: " + exception.ToString() );
                 }
                 return;
             }

@@ -179,8 +179,7 @@ namespace RalriTec.UserControls
             if (dialogLogin.ShowDialog() == DialogResult.OK &&
                 dialogLogin.ValidLogin)
             {
-                var infoString = ": Login succeeded!";
-                Debugging.TRACE_EVENT(TraceEventType.Information, Debugging.TraceEventId.UserAction, className + funcName + infoString);
+                Debugging.TRACE_EVENT(TraceEventType.Information, Debugging.TraceEventId.UserAction, className + funcName + ": Login succeeded!");
                 this.textBoxNumericInputVolumeLimit.ReadOnly = false;
                 buttonChange.Enabled = false;
             }

@@ -232,8 +232,7 @@ namespace RalriTec.UserControls
 				}
 				catch (Exception exception)
 				{
-					var error = ": BeginInvoke Exception: " + exception;
-					Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName + error);
+					Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName + ": BeginInvoke Exception: " + exception);
 				}
 			}
 			else
@@ -322,8 +321,7 @@ namespace RalriTec.UserControls
 			}
 			catch (Exception exception)
 			{
-				var error = ": Exception: " + exception;
-				Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName + error);
+				Debugging.TRACE_EVENT(TraceEventType.Error, Debugging.TraceEventId.Exception, className + MethodName + ": Exception: " + exception);
 			}
 		}
 

@@ -106,11 +106,6 @@ namespace RalriTec.UserControls
             {
                 this.SetControlVisibleState(this.barixUserControlVolumeControl,true);
             }
-            //
-            if (this.TelvotecMns != null)
-            {
-                bool tmpHasMassNotifier = this.TelvotecMns.HasMassNotifier;
-            }
         }
 
         public override void Enable()
@@ -162,14 +157,6 @@ namespace RalriTec.UserControls
                 {
                     this.SetControlVisibleState(this.barixUserControlVolumeControl, false);
                 }
-                //
-                if (this.TelvotecMns != null)
-                {
-                    if (this.TelvotecMns.HasMassNotifier)
-                    {
-                        bool tmpMassNotifierConnected = this.TelvotecMns.MassNotifierConnected;
-                    }
-                }
             }
         }
 
@@ -215,9 +202,9 @@ namespace RalriTec.UserControls
 		
         protected override void OnLayout(LayoutEventArgs e)
 		{
-            String TRACE_FOOTER = "::OnLayout";
+            String TRACE_HEADER = "::OnLayout";
 			//
-			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_FOOTER);
+			Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
 			//
 			base.OnLayout(e);
             //
@@ -229,9 +216,9 @@ namespace RalriTec.UserControls
 		
         protected override void OnVisibleChanged(EventArgs e)
         {
-            String TRACE_FOOTER = "::OnVisibleChanged";
+            String TRACE_HEADER = "::OnVisibleChanged";
             //
-            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_FOOTER);
+            CommonLibrary.Debugging.TRACE_EVENT(TraceEventType.Verbose, Debugging.TraceEventId.ProgramFlow, className + TRACE_HEADER);
             //
             base.OnVisibleChanged(e);
             //
